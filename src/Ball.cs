@@ -1020,7 +1020,7 @@ namespace Evlelia
 				soundPlayer.PlaySeOneShot("se_oil");
 			}
 
-			if( touchPointer.GetTouchStatus( f_touchNo ) != TouchPointer.Status.Status_Null )
+			if( touchPointer.GetTouchStatus( f_touchNo ) != TouchStatus.None )
 			{
 				Vector3		v1 = f_sprites[SPRITE_BALL].GetParent().gameObject.transform.position;
 				Vector3		v2 = touchPointer.GetTouchPosition( f_touchNo );
@@ -1158,7 +1158,7 @@ namespace Evlelia
 			f_sprites[SPRITE_SEAWEED_02].SetImage( "item_t_seaweed" );
 
 			// 通常モードの通常客でハードのときは鰻
-			if (Work.gameMode == ConstParams.GameMode.Normal && Work.guestType == GuestType.Normal 
+			if (Work.gameMode == ConstParams.GameMode.Shop && Work.guestType == Guest.Type.Bakabon	// the eel guest, as in HaveItem and OrderBall
 				&& Work.gameLevel == ConstParams.GameLevel.Hard)
 			{
 				f_sprites[SPRITE_DRIEBONITO_01].SetImage("item_t_eel");
@@ -1608,8 +1608,8 @@ namespace Evlelia
 				f_sprites[SPRITE_DRIEBONITO_01].SetVisible( true );
 				f_sprites[SPRITE_DRIEBONITO_02].SetVisible( true );
 
-				if( Work.gameMode != ConstParams.GameMode.Normal	||
-					Work.guestType != GuestType.Normal			||
+				if( Work.gameMode != ConstParams.GameMode.Shop	||
+					Work.guestType != Guest.Type.Bakabon		||
 					Work.gameLevel != ConstParams.GameLevel.Hard )
 				{
 					int		r = Random.Range( 0, 3 );

@@ -123,12 +123,18 @@ public class ConstParams
   public static readonly string[] GameModeNames = { "STAGE MODE", "SCORE ATTACK MODE", "ENDLESS MODE" };
   public enum GameLevel
   {
+    Unset = -1,
     Easy,
     Normal,
     Hard,
 
     Num
   };
+  public static readonly int GAME_LEVEL_MAX = (int)GameLevel.Num;
+  /// <summary>
+  /// Reward buttons: one per level for each Reward.Type, the Bakabon ones last.
+  /// </summary>
+  public static readonly int BAKABON_REWARD_MAX = GAME_LEVEL_MAX * (int)Reward.Type.Num;
 
   public enum StageState
   {
@@ -145,7 +151,7 @@ public class ConstParams
   /// <summary>
   /// Sentinel for "no value", matching the -1 used by the Unset/None enum members.
   /// </summary>
-  public static readonly int UNSET = -1;
+  public const int UNSET = -1;
   
   public static readonly int CAMERA_LAYER_MENU = 8;
 

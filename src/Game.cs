@@ -1188,7 +1188,7 @@ namespace Evlelia
 						// 未完成の注文から
 						int orderMax = f_orderBalloon.GetOrderMax();
 						for (int i = 0; i < orderMax; i++) {
-							if (f_orderBalloon.GetOrderStatus(i) == OrderBalloon.OrderStatus.Active) {
+							if (f_orderBalloon.GetOrderStatus(i) == OrderBalloon.OrderStatus.Activate) {
 								int equalTypeCount = 0;
 								for (int j = 0; j < TRAY_PUT_MAX; j++) {
 									if (toppingInfo[j] == f_orderBalloon.GetOrderTopping(i,j)) {
@@ -1443,8 +1443,8 @@ namespace Evlelia
 						f_guest.SetEmotionType(Guest.EmotionType.Good);
 						f_orderBalloon.SetTextType(Work.guestType,OrderBalloon.TextType.ResultVeryGood);
 					} else if (rank == 2) {
-						// At rank 2, Gourmet shows a Normal face instead of ResultGood.
-						f_guest.SetEmotionType((Work.guestType == Guest.Type.Gourmet) ? Guest.EmotionType.Normal : Guest.EmotionType.ResultGood);
+						// At rank 2, Gourmet shows a Normal face instead of Good.
+						f_guest.SetEmotionType((Work.guestType == Guest.Type.Gourmet) ? Guest.EmotionType.Normal : Guest.EmotionType.Good);
 						f_orderBalloon.SetTextType(Work.guestType,OrderBalloon.TextType.ResultGood);
 					} else {
 						f_guest.SetEmotionType(Guest.EmotionType.ResultNormal);
@@ -1465,7 +1465,7 @@ namespace Evlelia
 			} else if (GetPhaseTime() > SystemWork.FPS && f_orderBalloon.IsActivate()) {
 				// クリアボタン表示
 				if (!f_gameMenu.IsVisibleBalloonButton()) {
-					f_gameMenu.SetBalloonButtonType((f_stageCleared ? GameMenu.BalloonType.Clear : GameMenu.BalloonType.Again) );
+					f_gameMenu.SetBalloonButtonType((f_stageCleared ? GameMenu.BalloonType.End : GameMenu.BalloonType.Sorry) );	// a failed stage shows the "sorry" button
 					f_gameMenu.OpenBalloonButton();
 				}
 				// 立ち去る
@@ -2354,7 +2354,7 @@ namespace Evlelia
 					}
 					// Per-guest achievements are laid out consecutively after Bakabon, indexed by
 					// guest type minus 1.
-					AchievementManager.AddReportParam(ConstParams.Achievement.Bakabon + ((int)Work.guestType - 1),Work.gameData.totalPlayGuestCounts[(int)Work.guestType]);
+					AchievementManager.AddReportParam(ConstParams.Achievement.GuestCororo + ((int)Work.guestType - 1),Work.gameData.totalPlayGuestCounts[(int)Work.guestType]);
 				}
 				
 				if (f_stageCleared == true) {
@@ -2395,15 +2395,15 @@ namespace Evlelia
 					// per level, while Better and Best use a stride of 2 because they alternate.
 					AchievementManager.AddReportParam(ConstParams.Achievement.EasyStageCompleted + (int)Work.gameLevel,clearNum);
 					AchievementManager.AddReportParam(ConstParams.Achievement.AllStageCompleted,clearTotalNum);
-					AchievementManager.AddReportParam(ConstParams.Achievement.EasyStageBetterCompleted + (int)Work.gameLevel*2,rank2Num);
-					AchievementManager.AddReportParam(ConstParams.Achievement.EasyStageBestCompleted + (int)Work.gameLevel*2,rank3Num);
+					AchievementManager.AddReportParam(ConstParams.Achievement.EasyStageRank2 + (int)Work.gameLevel*2,rank2Num);
+					AchievementManager.AddReportParam(ConstParams.Achievement.EasyStageRank3 + (int)Work.gameLevel*2,rank3Num);
 					
 					// 次の客をアンロック
 					if (rank >= 2 && Work.guestType != Guest.Type.Gourmet) {
 						Guest.Type nextGuestType = Work.guestType + 1;
 						ConstParams.GameLevel lastLevel = Work.gameLevel;
 						
-						if (Work.gameData.GetStageState(nextGuestType,lastLevel) == ConstParams.StageState.Idle) {
+						if (Work.gameData.GetStageState(nextGuestType,lastLevel) == ConstParams.StageState.Lock) {
 							Work.gameData.SetStageState(ConstParams.StageState.Unlock,nextGuestType,lastLevel);
 						}
 					}
@@ -2412,7 +2412,7 @@ namespace Evlelia
 				// アチーブメント
 				AchievementManager.AddReportParam(ConstParams.Achievement.TimeAttackFirstPlay,1);
 				Work.gameData.timeAttackCookBallCounts[(int)Work.timeMode] += Work.ballMax;
-				AchievementManager.AddReportParam(ConstParams.Achievement.TimeAttack1Min + (int)Work.timeMode,Work.ballMax);
+				AchievementManager.AddReportParam(ConstParams.Achievement.TimeAttack36 + (int)Work.timeMode,Work.ballMax);
 				Work.gameData.totalCookBallCount += Work.ballMax;
 				
 				int[] lastScores = Work.gameData.GetTimeAttackScores(Work.timeMode);
@@ -2656,11 +2656,11 @@ namespace Evlelia
 					
 					//ランク2,3増えてるか
 					for (int i = 0; i < (int)ConstParams.GameLevel.Num; i++) {
-						if (rank2Nums[i] >= AchievementManager.GetTargetValue((ConstParams.Achievement.EasyStageBetterCompleted) + i*2)) {
+						if (rank2Nums[i] >= AchievementManager.GetTargetValue((ConstParams.Achievement.EasyStageRank2) + i*2)) {
 							completeCount++;
 						}
 						
-						if (rank3Nums[i] >= AchievementManager.GetTargetValue((ConstParams.Achievement.EasyStageBestCompleted) + i*2)) {
+						if (rank3Nums[i] >= AchievementManager.GetTargetValue((ConstParams.Achievement.EasyStageRank3) + i*2)) {
 							completeCount++;
 						}
 					}
@@ -2679,15 +2679,15 @@ namespace Evlelia
 					
 					// 客ごとの達成
 					for (int i = 0; i < 14; i++) {
-						if (i != (int)Guest.Type.Bakabon && Work.gameData.totalPlayGuestCounts[i] >= AchievementManager.GetTargetValue((ConstParams.Achievement.Bakabon) + i)) {
+						if (i != (int)Guest.Type.Bakabon && Work.gameData.totalPlayGuestCounts[i] >= AchievementManager.GetTargetValue((ConstParams.Achievement.GuestCororo) + (i - 1))) {	// guest type minus 1, as reported
 							completeCount++;
 						}
 					}
 					Debug.Log("[ 5 ]     --  " + completeCount);
 					
 					// タイムアタック
-					for (int i = 0; i < (int)ConstParams.TimeLimit.Num; i++) {
-						if (Work.gameData.timeAttackCookBallCounts[i] >= AchievementManager.GetTargetValue((ConstParams.Achievement.TimeAttack1Min) + i)) {
+					for (int i = 0; i < (int)ConstParams.TimeMode.Num; i++) {
+						if (Work.gameData.timeAttackCookBallCounts[i] >= AchievementManager.GetTargetValue((ConstParams.Achievement.TimeAttack36) + i)) {
 							completeCount++;
 						}
 					}
@@ -2801,7 +2801,7 @@ namespace Evlelia
 
 					int orderMax = f_orderBalloon.GetOrderMax();
 					for (int i = 0; i < orderMax; i++) {
-						if (f_orderBalloon.GetOrderStatus(i) == OrderBalloon.OrderStatus.Active) {
+						if (f_orderBalloon.GetOrderStatus(i) == OrderBalloon.OrderStatus.Activate) {
 							int equalTypeCount = 0;
 							for (int j = 0; j < TRAY_PUT_MAX; j++) {
 								if (f_tempToppings[j] == f_orderBalloon.GetOrderTopping(i,j)) {

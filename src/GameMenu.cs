@@ -423,7 +423,7 @@ namespace Evlelia {
 						f_menuSprites[MENU_PLAY_UI].MoveScale("button_down",  1,1,1, 5, MoveMode.Sub);
 						f_menuSprites[MENU_PLAY_UI].MoveScale("button_right", 1,1,1, 5, MoveMode.Sub);
 						f_menuSprites[MENU_PLAY_UI].MoveScale("button_m_guide", 1,1,1, 5, MoveMode.Sub);
-						if(Work.gameMode == ConstParams.GameMode.Waking){
+						if(Work.gameMode == ConstParams.GameMode.Shop){
 							f_menuSprites[MENU_PLAY_UI].MoveScale("button_up",    1,1,1, 5, MoveMode.Sub);
 						}
 					}
@@ -436,7 +436,7 @@ namespace Evlelia {
 						f_menuSprites[MENU_PLAY_UI].MoveScale("button_left", 1,1,1, 5, MoveMode.Sub);
 						f_menuSprites[MENU_PLAY_UI].MoveScale("button_right",1,1,1, 5, MoveMode.Sub);
 						f_menuSprites[MENU_PLAY_UI].MoveScale("button_m_guide", 1,1,1, 5, MoveMode.Sub);
-						if(Work.gameMode == ConstParams.GameMode.Waking){
+						if(Work.gameMode == ConstParams.GameMode.Shop){
 							f_menuSprites[MENU_PLAY_UI].MoveScale("button_up",    1,1,1, 5, MoveMode.Sub);
 						}
 					}
@@ -448,7 +448,7 @@ namespace Evlelia {
 						f_menuSprites[MENU_PLAY_UI].MoveScale("button_down",  1,1,1, 5, MoveMode.Sub);
 						f_menuSprites[MENU_PLAY_UI].MoveScale("button_left",  1,1,1, 5, MoveMode.Sub);
 						f_menuSprites[MENU_PLAY_UI].MoveScale("button_m_guide", 1,1,1, 5, MoveMode.Sub);
-						if(Work.gameMode == ConstParams.GameMode.Waking){
+						if(Work.gameMode == ConstParams.GameMode.Shop){
 							f_menuSprites[MENU_PLAY_UI].MoveScale("button_up",    1,1,1, 5, MoveMode.Sub);
 						}
 					}
@@ -587,7 +587,7 @@ namespace Evlelia {
 					f_menuSprites[MENU_PLAY_UI].MoveScale("button_right", 1,1,1, 5, MoveMode.Sub);
 					f_menuSprites[MENU_PLAY_UI].SetScale("button_m_guide", 0,0,1);   // とりあえず消しておく
 					f_menuSprites[MENU_PLAY_UI].MoveScale("button_m_guide", 1,1,1, 5, MoveMode.Sub);
-					if(Work.gameMode == ConstParams.GameMode.Waking){
+					if(Work.gameMode == ConstParams.GameMode.Shop){
 						f_menuSprites[MENU_PLAY_UI].MoveScale("button_up", 1,1,1, 5, MoveMode.Sub);
 					}
 					else{
@@ -607,7 +607,7 @@ namespace Evlelia {
 				f_sprites[SPRITE_FADE].GetGameObject().SetActive(true);
 				f_sprites[SPRITE_FADE].SetAlpha(0);
 				// Fades the screen toward an alpha of 178.5 out of 255 over 5 frames. The fade
-				// sprite is built only in Waking mode.
+				// sprite is built only in Shop mode.
 				f_sprites[SPRITE_FADE].MoveAlpha(128+50.5f, 5, MoveMode.Sub);
 			}
 		    else if(GetPhaseTime() == 3){
@@ -694,8 +694,8 @@ namespace Evlelia {
 			f_menuSprites[MENU_PLAY_UI].SetVisible("button_down", false);
 
 			// ゲームモードに合わせてボタンの変更
-            if(Work.gameMode == ConstParams.GameMode.Waking
-			&& Work.guestType == ConstParams.GuestType.Challenge
+            if(Work.gameMode == ConstParams.GameMode.Shop
+			&& Work.guestType == Guest.Type.Bakabon	// the eel guest: item_topping_d_02, as in HaveItem
 			&& Work.gameLevel == ConstParams.GameLevel.Hard){
 				f_menuSprites[MENU_PLAY_UI].SetVisible("item_b_griddle_b", true);
 				f_menuSprites[MENU_PLAY_UI].SetVisible("item_b_griddle_b2", true);
@@ -786,7 +786,7 @@ namespace Evlelia {
 			Utility.FindChildObject("2", f_menuSprites[MENU_PLAY_UI].GetGameObject("number_00_m_brown_0")).AddComponent<UIPanel>();
 			
             // ゲームモードに合わせて表示を消す
-            if(Work.gameMode == ConstParams.GameMode.Waking){
+            if(Work.gameMode == ConstParams.GameMode.Shop){
                 // 注文書確認用のフェードを作る
 				f_sprites[SPRITE_FADE].SetImage("plane_sprite");
 				f_sprites[SPRITE_FADE].SetParent(f_sprites[SPRITE_TOP_PARENT].GetGameObject());
@@ -1067,7 +1067,7 @@ namespace Evlelia {
 					if(f_menuSprites[MENU_PLAY_UI].IsVisible("button_b_item02_griddle04") == false)f_menuSprites[MENU_PLAY_UI].EnableButton("button_b_item01_griddle04");
                     f_menuSprites[MENU_PLAY_UI].EnableButton("button_up");
                     f_menuSprites[MENU_PLAY_UI].EnableButton("button_b_finish");
-                    if(Work.gameMode == ConstParams.GameMode.Waking){
+                    if(Work.gameMode == ConstParams.GameMode.Shop){
 						f_menuSprites[MENU_PLAY_UI].EnableButton("button_order");
                     }
                     if(Work.gameMode != ConstParams.GameMode.TimeAttack){
@@ -1348,7 +1348,7 @@ namespace Evlelia {
 				
 				f_menuSprites[MENU_PLAY_UI].SetAlpha("left", 255);
 				f_menuSprites[MENU_PLAY_UI].SetAlpha("right",255);
-				if(Work.gameMode == ConstParams.GameMode.Waking){
+				if(Work.gameMode == ConstParams.GameMode.Shop){
 					f_menuSprites[MENU_PLAY_UI].SetScale("button_up",    1,1,1);
 				}
 				else{
@@ -1682,9 +1682,9 @@ namespace Evlelia {
 
 			f_menuSprites[MENU_PLAY_UI].SetPosition("button_m_item",  0, 321, ConstParams.LAYER_MAIN_UI -0.5f);
 			f_menuSprites[MENU_PLAY_UI].SetPosition("button_b_item",  0, 321, ConstParams.LAYER_MAIN_UI -0.5f);
-			// Only in Waking mode does the play UI start in line with the guest band; other modes
+			// Only in Shop mode does the play UI start in line with the guest band; other modes
 			// start it one screen height lower.
-			f_menuSprites[MENU_PLAY_UI].SetPosition(0, (Work.gameMode == ConstParams.GameMode.Waking)?0:-Work.menuCamera.rect.height, ConstParams.LAYER_MAIN_UI -0.5f);
+			f_menuSprites[MENU_PLAY_UI].SetPosition(0, (Work.gameMode == ConstParams.GameMode.Shop)?0:-Work.menuCamera.rect.height, ConstParams.LAYER_MAIN_UI -0.5f);
             f_menuSprites[MENU_PLAY_UI].ChangeSprite("Background", "gm_guide_move_topping" + 0, "button_m_guide");
 			f_menuSprites[MENU_GUEST_FRAME].SetVisible("button_game_start", false);
 

@@ -142,7 +142,7 @@ namespace Evlelia {
 
 		string GetItemSpriteName(ConstParams.ItemType itemType, bool hit) {
 			// In Normal mode, Hard Bakabon uses its own Driebonito picture.
-			if (Work.gameMode == ConstParams.GameMode.Normal && Work.guestType == Guest.Type.Bakabon && Work.gameLevel == ConstParams.GameLevel.Hard && itemType == ConstParams.ItemType.Driebonito) {
+			if (Work.gameMode == ConstParams.GameMode.Shop && Work.guestType == Guest.Type.Bakabon && Work.gameLevel == ConstParams.GameLevel.Hard && itemType == ConstParams.ItemType.Driebonito) {
 				if (hit) {
 					return "item_topping_d_02_t02";
 				} else {

@@ -358,11 +358,12 @@ namespace Evlelia {
 					SetPhase( (int)Phase.DetailScroll );
 				}
 			} else {
-				if( touchPointer.GetTouchStatus( DELIGHT.TOUCH.TouchPointer.TOUCH_ID.First ) == DELIGHT.TOUCH.TouchStatus.Released ) {
+				// No finger down (the old "Released"): the same snap as StageSelect's TouchStatus.None.
+				if( touchPointer.GetTouchStatus( 0 ) == TouchStatus.None ) {
 					if( f_draggablePanel.currentMomentum.magnitude < 20f ) {
 						if( f_arrowVisbile == false || f_draggablePanel.transform.localPosition.x % f_uiGrid.cellWidth != 0.0f ) {
 							if( f_nextPageNo == ConstParams.UNSET ) {
-								var delta = touchPointer.GetTouchPosition( DELIGHT.TOUCH.TouchPointer.TOUCH_ID.First).x - f_firstTouchPosition.x;
+								var delta = touchPointer.GetTouchPosition( 0).x - f_firstTouchPosition.x;
 								if( Mathf.Abs( delta ) >= f_uiGrid.cellWidth || Mathf.Abs( delta ) < 30f ) {
 									f_nextPageNo = f_pageNo;
 									for( int i = 0; i < f_panelSprites.Count; ++i ) {
@@ -429,12 +430,12 @@ namespace Evlelia {
 						UpdatePageNo( -1 );
 					}
 				} else {
-					if( touchPointer.GetTouchStatus( DELIGHT.TOUCH.TouchPointer.TOUCH_ID.First) == DELIGHT.TOUCH.TouchStatus.Began ) {
-						f_firstTouchPosition = touchPointer.GetTouchPosition( DELIGHT.TOUCH.TouchPointer.TOUCH_ID.First);
+					if( touchPointer.GetTouchStatus( 0) == TouchStatus.Began ) {
+						f_firstTouchPosition = touchPointer.GetTouchPosition( 0);
 						f_nextPageNo = ConstParams.UNSET;
 					}
 					if( f_arrowVisbile == true ) {
-						if( f_draggablePanel.currentMomentum.magnitude > 5f || ( touchPointer.GetTouchStatus( DELIGHT.TOUCH.TouchPointer.TOUCH_ID.First) != DELIGHT.TOUCH.TouchStatus.Released && Mathf.Abs( f_firstTouchPosition.x - touchPointer.GetTouchPosition( DELIGHT.TOUCH.TouchPointer.TOUCH_ID.First).x ) > 10.0f ) ) {
+						if( f_draggablePanel.currentMomentum.magnitude > 5f || ( touchPointer.GetTouchStatus( 0) != TouchStatus.None && Mathf.Abs( f_firstTouchPosition.x - touchPointer.GetTouchPosition( 0).x ) > 10.0f ) ) {
 							f_arrowVisbile = false;
 							f_menuSprites[3].SetVisible( "button_next", false );
 							f_menuSprites[3].SetVisible( "button_prev", false );

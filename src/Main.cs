@@ -177,7 +177,7 @@ namespace Evlelia {
 			// faded out, so it never shows over a hidden screen.
 			if( Input.GetKey(KeyCode.Escape) && Work.backKeyEnabled &&
 				!Work.wipe.IsPlaying() &&Work.wipe.GetPlayType() != Wipe.Type.WhiteFadeOut && Work.wipe.GetPlayType() != Wipe.Type.BlackFadeOut && 
-				Work.wipe.GetPlayType() != Wipe.Type.CustomColorFadeOut && Work.wipe.GetPlayType() != Wipe.Type.None && 
+				Work.wipe.GetPlayType() != Wipe.Type.CustomColorFadeOut && Work.wipe.GetPlayType() != Wipe.Type.Unset && 
 				Work.wipe.GetPlayType() != Wipe.Type.BlackBlank && Work.wipe.GetPlayType() != Wipe.Type.CustomColorBlank )
 			{
 				SetPhase((int)Phase.ExitConfirm);
@@ -216,9 +216,9 @@ namespace Evlelia {
 		void _Title() {
 			if( f_title == null ) {
 				f_title = AddTask("Title", "title") as Title;
-				// Returning from stage select opens the title with the Result option; other
-				// entries use Default.
-				f_title.Open( (GetLastPhase() == (int)Phase.StageSelect) ? Title.OpenOption.Result : Title.OpenOption.Default );
+				// Returning from stage select opens the title with the ColorFade option; other
+				// entries use WhiteFade.
+				f_title.Open( (GetLastPhase() == (int)Phase.StageSelect) ? Title.OpenOption.ColorFade : Title.OpenOption.WhiteFade );
 			} else {
 				if( f_title.IsExited() ) {
 					f_title = null;
@@ -240,7 +240,7 @@ namespace Evlelia {
 					// cleared on every exit.
 					f_guestType = Guest.Type.Unset;
 					switch ((StageSelect.ExitCode)f_stageSelect.GetExitCode()) {
-					case StageSelect.ExitCode.Menu:
+					case StageSelect.ExitCode.Title:
 						f_screenType = StageSelect.ScreenType.None;
 						SetPhase((int)Phase.Title);
 						break;
@@ -285,7 +285,7 @@ namespace Evlelia {
                 if (f_result.IsExited()) {
                     switch ((Result.ExitCode)f_result.GetExitCode()) {
                         case Result.ExitCode.Menu:
-							if (Work.gameMode == GameMode.Normal) {
+							if (Work.gameMode == ConstParams.GameMode.Shop) {
 								f_screenType = StageSelect.ScreenType.Guest;
 							}
                             SetPhase((int)Phase.StageSelect);

@@ -1948,6 +1948,15 @@ Debug.Log( "PauseButtonAll:" + paused);
 		}
 		//---------------------------------------------------------------------
 		/// <summary>
+		/// 値とアライメント指定. The digit count is not fixed, as every other caller passes.
+		/// </summary>
+		//---------------------------------------------------------------------
+		public void SetNumberValue( string numberName, int volume, AlignmentType alignmentType)
+		{
+			SetNumberValue( numberName, volume, alignmentType, false);
+		}
+		//---------------------------------------------------------------------
+		/// <summary>
 		/// 値とアライメント指定してスプライトの数を固定するか設定.
 		/// </summary>
 		//---------------------------------------------------------------------
@@ -2373,6 +2382,15 @@ Debug.Log( "PauseButtonAll:" + paused);
         }
 		//---------------------------------------------------------------------
 		/// <summary>
+		/// ローカルの座標のオフセットを設定 (x and y; z is 0).
+		/// </summary>
+		//---------------------------------------------------------------------
+		public void SetPositionOffset( string prefabName, float x, float y)
+        {
+             SetPositionOffset( prefabName, x, y, 0.0f);
+        }
+		//---------------------------------------------------------------------
+		/// <summary>
 		/// ローカルの座標のオフセットを設定.
 		/// </summary>
 		//---------------------------------------------------------------------
@@ -2719,6 +2737,15 @@ Debug.Log( "PauseButtonAll:" + paused);
         {
 			ObjectInfo objectInfo = GetObjectInfo( prefabName);
             SetScale( objectInfo, new Vector3( x, y, z));
+        }
+		//---------------------------------------------------------------------
+		/// <summary>
+		/// ローカルの拡大率の設定 (x and y; z is 1).
+		/// </summary>
+		//---------------------------------------------------------------------
+		public virtual void SetScale(string prefabName, float x, float y)
+        {
+            SetScale( prefabName, x, y, 1.0f);
         }
 		//---------------------------------------------------------------------
 		/// <summary>

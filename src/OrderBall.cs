@@ -96,7 +96,7 @@ namespace Evlelia {
 					// order.
 					f_menuSprites[i].SetPosition(0, 0, -15.0f - i * 0.01f);
 
-					if (Work.gameMode == ConstParams.GameMode.Normal && Work.guestType == Guest.Type.Bakabon && Work.gameLevel == ConstParams.GameLevel.Hard) {
+					if (Work.gameMode == ConstParams.GameMode.Shop && Work.guestType == Guest.Type.Bakabon && Work.gameLevel == ConstParams.GameLevel.Hard) {
 						f_menuSprites[i].ChangeSprite("icon_item_04", "balloon_icon_eel");
 					}
 
@@ -117,7 +117,7 @@ namespace Evlelia {
 							f_menuSprites[i].SetVisible(BallPartsNames[j], Visible);
 							f_menuSprites[i].SetScale(1.0f, 1.0f, 1.0f);
 
-							if (Work.gameMode == ConstParams.GameMode.Normal && Work.guestType == Guest.Type.Bakabon && Work.gameLevel == ConstParams.GameLevel.Hard) {
+							if (Work.gameMode == ConstParams.GameMode.Shop && Work.guestType == Guest.Type.Bakabon && Work.gameLevel == ConstParams.GameLevel.Hard) {
 								f_menuSprites[i].SetDepth(EelPartsDepths[j], BallPartsNames[j]);
 							}
 						}

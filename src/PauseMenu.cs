@@ -337,9 +337,9 @@ namespace Evlelia
                 f_exitCode = ExitCode.Menu;
                 Disable();
                 OpenConfirmDialog(
-                    (Work.gameMode == ConstParams.GameMode.Normal) ?
-                    YesNoDialog.Type.MenuSelect :
-                    YesNoDialog.Type.GameMenu);
+                    (Work.gameMode == ConstParams.GameMode.Shop) ?
+                    YesNoDialog.Type.BackMenu :
+                    YesNoDialog.Type.BackGuest);
             }
             else if (f_menuSprites[MENU_WINDOW].IsButtonDecided("button_sound"))
             {
@@ -646,7 +646,7 @@ namespace Evlelia
             f_menuSprites[MENU_WINDOW].SetVisible(false);
 
             f_menuSprites[MENU_WINDOW].ChangeSprite("Background", "btn_sq_sound_" + Work.GetSoundLevel(), "button_sound");
-            if (Work.gameMode == ConstParams.GameMode.Normal)
+            if (Work.gameMode == ConstParams.GameMode.Shop)
             {
                 // In normal mode the menu button shows select art, and its confirmation dialog
                 // uses the matching type.

@@ -104,7 +104,7 @@ namespace Evlelia
 			pdb.LoadImage("dialog_bonus_balloon", "SpritePrefabs/image/result/assets/");
 			pdb.LoadMenu("menu_dialog_02", "MenuPrefabs/common/");
 			f_systemLanguage = Application.systemLanguage.ToString();
-			if (Work.gameMode == ConstParams.GameMode.Stage)
+			if (Work.gameMode == ConstParams.GameMode.Shop)
 			{
 				pdb.LoadMenu("menu_result", "MenuPrefabs/result/");
 				pdb.LoadMenu("dialog_star", "MenuPrefabs/result/");
@@ -153,7 +153,7 @@ namespace Evlelia
 				// The last guest type has no following stage, and the next guest's stage must not
 				// be Disabled at the same level.
 				if (Work.guestType == (Guest.Type)max) f_nextEnabled = false;
-				else if (Work.gameData.GetStageState((Guest.Type)(Work.guestType + 1), Work.gameLevel) == GameData.StageData.State.Disable) f_nextEnabled = false;
+				else if (Work.gameData.GetStageState((Guest.Type)(Work.guestType + 1), Work.gameLevel) == ConstParams.StageState.Lock) f_nextEnabled = false;
 			}
 			if (!f_nextEnabled)
 			{
@@ -342,7 +342,7 @@ namespace Evlelia
 			pdb.LoadText("guest_name_en", "TextPrefabs/");
 			pdb.LoadText("level_name_en", "TextPrefabs/");
 			pdb.LoadText("time_en", "TextPrefabs/");
-			if (Work.gameMode == ConstParams.GameMode.Stage)
+			if (Work.gameMode == ConstParams.GameMode.Shop)
 			{
 				pdb.UnloadMenu("menu_result");
 				pdb.UnloadMenu("dialog_star");
@@ -383,7 +383,7 @@ namespace Evlelia
 			}
 			else if (!Work.wipe.IsPlaying())
 			{
-				if (Work.gameMode == ConstParams.GameMode.Stage) SetPhase((int)Phase.MenuOpen);
+				if (Work.gameMode == ConstParams.GameMode.Shop) SetPhase((int)Phase.MenuOpen);
 				else SetPhase((int)Phase.TimeAttackOpen);
 			}
 		}
@@ -540,7 +540,7 @@ namespace Evlelia
 					f_confirmDialog = AddTask("YesNoDialog", "yesNoDialog") as YesNoDialog;
 					f_confirmDialog.Open(YesNoDialog.Type.Twitter);
 				}
-				else if (Work.gameMode == ConstParams.GameMode.Stage) SetPhase((int)Phase.StarCountUp);
+				else if (Work.gameMode == ConstParams.GameMode.Shop) SetPhase((int)Phase.StarCountUp);
 				else SetPhase((int)Phase.ButtonOpen);
 			}
 			else if (f_confirmDialog.IsMenuDecided())
@@ -559,7 +559,7 @@ namespace Evlelia
 					//スクリーンショットを取る
 					SetPhase((int)Phase.Screenshot);
 				}
-				else if (Work.gameMode == ConstParams.GameMode.Stage) SetPhase((int)Phase.StarCountUp);
+				else if (Work.gameMode == ConstParams.GameMode.Shop) SetPhase((int)Phase.StarCountUp);
 				else SetPhase((int)Phase.ButtonOpen);
 				// The dialog task is exited and cleared after its result is read, so a later
 				// PostConfirm, reached through CharaTalk, opens a new one.
@@ -615,7 +615,7 @@ namespace Evlelia
 			}
 			else if (!f_postDialogShown)
 			{
-				if (Work.gameMode == ConstParams.GameMode.Stage) SetPhase((int)Phase.StarCountUp);
+				if (Work.gameMode == ConstParams.GameMode.Shop) SetPhase((int)Phase.StarCountUp);
 				else SetPhase((int)Phase.ButtonOpen);
 			}
 		}
@@ -890,7 +890,7 @@ namespace Evlelia
 			{
 				selected = true;
 				// Select leads to guest selection in Stage mode and to the menu in other modes.
-				f_exitCode = Work.gameMode == ConstParams.GameMode.Stage ? ExitCode.Guest : ExitCode.Menu;
+				f_exitCode = Work.gameMode == ConstParams.GameMode.Shop ? ExitCode.Guest : ExitCode.Menu;
 			}
 			else if (f_menuSprites[MENU_WINDOW].IsButtonDecided("button_Retry"))
 			{
@@ -906,7 +906,7 @@ namespace Evlelia
 			{
 				// && binds tighter than ||, so the Bakabon half of this test does not check for
 				// Stage mode.
-				if (Work.gameMode == ConstParams.GameMode.Stage && Work.guestType == Guest.Type.Cororo && Work.gameData.GetStageRank(Guest.Type.Cororo, Work.gameLevel) < 3 && !Work.systemData.cororoRewardViews[(int)Work.gameLevel] || Work.guestType == Guest.Type.Bakabon && Work.gameData.GetStageRank(Guest.Type.Bakabon, Work.gameLevel) < 3 && !Work.systemData.bakabonRewardViews[(int)Work.gameLevel])
+				if (Work.gameMode == ConstParams.GameMode.Shop && Work.guestType == Guest.Type.Cororo && Work.gameData.GetStageRank(Guest.Type.Cororo, Work.gameLevel) < 3 && !Work.systemData.cororoRewardViews[(int)Work.gameLevel] || Work.guestType == Guest.Type.Bakabon && Work.gameData.GetStageRank(Guest.Type.Bakabon, Work.gameLevel) < 3 && !Work.systemData.bakabonRewardViews[(int)Work.gameLevel])
 				{
 					SetPhase((int)Phase.SpecialRewardInfo);
 				}
@@ -986,7 +986,7 @@ namespace Evlelia
 					Work.HideAd();
 				}
 					
-				if (Work.gameMode == ConstParams.GameMode.Stage)
+				if (Work.gameMode == ConstParams.GameMode.Shop)
 				{
 					// The default reward needs every guest except Bakabon at rank 2 or better at
 					// this level, and is offered once per level.
@@ -1148,7 +1148,7 @@ namespace Evlelia
 			{
 				f_sprites[i] = AddSprite("Sprite", "sprite");
 			}
-			if (Work.gameMode == ConstParams.GameMode.Stage)
+			if (Work.gameMode == ConstParams.GameMode.Shop)
 			{
 				// メニューの作成
 				f_menuSprites[MENU_WINDOW].SetMenu("menu_result");
@@ -1287,7 +1287,7 @@ namespace Evlelia
 			// Any system language other than Japanese uses the English texts.
 			string fix = f_systemLanguage == "Japanese" ? "jp" : "en";
 			pdb.LoadText("system_text_" + fix, "TextPrefabs/");
-			if (Work.gameMode == ConstParams.GameMode.Stage)
+			if (Work.gameMode == ConstParams.GameMode.Shop)
 			{
 				pdb.LoadText("guest_name_" + fix, "TextPrefabs/");
 				pdb.LoadText("level_name_" + fix, "TextPrefabs/");
@@ -1301,7 +1301,7 @@ namespace Evlelia
 			// The message template is indexed by game mode; its SCORE, DIFFICULTY, GUEST and TIME
 			// parameters are replaced below.
 			string text = Utility.GetText("system_text_" + fix, (int)Work.gameMode);
-			if (Work.gameMode == ConstParams.GameMode.Stage)
+			if (Work.gameMode == ConstParams.GameMode.Shop)
 			{
 				text = Utility.ReplaceStringThatReferToParameter(text, "SCORE", string.Empty + (Work.gameTechnicleScore + Work.gameBonusScore));
 				text = Utility.ReplaceStringThatReferToParameter(text, "DIFFICULTY", Utility.GetText("level_name_" + fix, (int)Work.gameLevel));

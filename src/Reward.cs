@@ -20,6 +20,7 @@ public class Reward : Task
 	///////////////////////////////////////////////////////////
 	public enum Type
 	{
+		Unset = -1,
 		Default = 0,
 		Cororo,
 		Bakabon,

@@ -297,7 +297,7 @@ namespace Evlelia
 
 			if( GetPhaseTime() > 18 )
 			{
-				SetPhase(Phase.MenuSelect);
+				SetPhase((int)Phase.MenuSelect);
 			}
 			else
 			if( GetPhaseTime() <= 10 && GetPhaseTime() % 2 == 0 )
@@ -333,7 +333,7 @@ namespace Evlelia
 
 			if( f_menuSprites[MENU_FRAME].IsButtonDecided("button_back") )
 			{
-				SetPhase(Phase.MenuClose);
+				SetPhase((int)Phase.MenuClose);
 			}
 			else
 			if( f_menuSprites[MENU_FRAME].IsButtonDecided("button_left") )
@@ -344,7 +344,7 @@ namespace Evlelia
 				if ( newPageNo != f_pageNo )
 				{
 					f_pageNo = newPageNo;
-					SetPhase(Phase.PageScroll);
+					SetPhase((int)Phase.PageScroll);
 				}
 			}
 			else
@@ -354,7 +354,7 @@ namespace Evlelia
 				if ( newPageNo != f_pageNo )
 				{
 					f_pageNo = newPageNo;
-					SetPhase(Phase.PageScroll);
+					SetPhase((int)Phase.PageScroll);
 				}
 			}
 			else
@@ -362,42 +362,42 @@ namespace Evlelia
 			{
 				f_selectedType = Reward.Type.Default;
 				f_selectedGameLevel = ConstParams.GameLevel.Easy;
-				SetPhase(Phase.RewardOpen);
+				SetPhase((int)Phase.RewardOpen);
 			}
 			else
 			if( f_menuSprites[MENU_PAGE_01].IsButtonDecided("button_reward_02") && f_unlocks[1] )
 			{
 				f_selectedType = Reward.Type.Default;
 				f_selectedGameLevel = ConstParams.GameLevel.Normal;
-				SetPhase(Phase.RewardOpen);
+				SetPhase((int)Phase.RewardOpen);
 			}
 			else
 			if( f_menuSprites[MENU_PAGE_01].IsButtonDecided("button_reward_03") && f_unlocks[2] )
 			{
 				f_selectedType = Reward.Type.Default;
 				f_selectedGameLevel = ConstParams.GameLevel.Hard;
-				SetPhase(Phase.RewardOpen);
+				SetPhase((int)Phase.RewardOpen);
 			}
 			else
 			if( f_menuSprites[MENU_PAGE_01].IsButtonDecided("button_reward_11") && f_unlocks[3] )
 			{
 				f_selectedType = Reward.Type.Cororo;
 				f_selectedGameLevel = ConstParams.GameLevel.Easy;
-				SetPhase(Phase.RewardOpen);
+				SetPhase((int)Phase.RewardOpen);
 			}
 			else
 			if( f_menuSprites[MENU_PAGE_01].IsButtonDecided("button_reward_12") && f_unlocks[4] )
 			{
 				f_selectedType = Reward.Type.Cororo;
 				f_selectedGameLevel = ConstParams.GameLevel.Normal;
-				SetPhase(Phase.RewardOpen);
+				SetPhase((int)Phase.RewardOpen);
 			}
 			else
 			if( f_menuSprites[MENU_PAGE_01].IsButtonDecided("button_reward_13") && f_unlocks[5] )
 			{
 				f_selectedType = Reward.Type.Cororo;
 				f_selectedGameLevel = ConstParams.GameLevel.Hard;
-				SetPhase(Phase.RewardOpen);
+				SetPhase((int)Phase.RewardOpen);
 			}
 			// スクロールの処理
 			else
@@ -638,7 +638,7 @@ namespace Evlelia
 								// with Default = 0.
 								f_selectedType = (Reward.Type)(f_touchButtonIndex / ConstParams.GAME_LEVEL_MAX);
 								f_selectedGameLevel = (ConstParams.GameLevel)(f_touchButtonIndex % ConstParams.GAME_LEVEL_MAX);
-								SetPhase(Phase.PageFocus);
+								SetPhase((int)Phase.PageFocus);
 							}
 						}
 						// 参照されているページ番号を再取得
@@ -692,7 +692,7 @@ namespace Evlelia
 				f_arrowVisible = true;
 				f_menuSprites[MENU_FRAME].SetVisible("button_right", f_pageNo == 0);
 				f_menuSprites[MENU_FRAME].SetVisible("button_left", f_pageNo != 0);
-				SetPhase(Phase.MenuSelect);
+				SetPhase((int)Phase.MenuSelect);
 			}
 		}
 
@@ -715,7 +715,7 @@ namespace Evlelia
 			else
 			if( GetPhaseTime() >= 10 )
 			{
-				SetPhase(Phase.RewardOpen);
+				SetPhase((int)Phase.RewardOpen);
 			}
 		}
 
@@ -765,7 +765,7 @@ namespace Evlelia
 				{
 					f_menuSprites[i].SetVisible(false);
 				}
-				SetPhase(Phase.Reward);
+				SetPhase((int)Phase.Reward);
 			}
 		}
 
@@ -782,7 +782,7 @@ namespace Evlelia
 			if( f_reward.IsExited() )
 			{
 				f_reward = null;
-				SetPhase(Phase.RewardClose);
+				SetPhase((int)Phase.RewardClose);
 			}
 		}
 
@@ -799,7 +799,7 @@ namespace Evlelia
 			else
 			if( !Work.wipe.IsPlaying() )
 			{
-				SetPhase(Phase.MenuSelect);
+				SetPhase((int)Phase.MenuSelect);
 			}
 		}
 

@@ -1864,7 +1864,7 @@ namespace Evlelia
 						panel.uiButton = button.GetComponent<UIButton>();
 
 						// 未解放
-						if (Work.gameData.GetStageState((Guest.Type)i, Work.gameLevel) == Data.State.Locked)
+						if (Work.gameData.GetStageState((Guest.Type)i, Work.gameLevel) == ConstParams.StageState.Lock)
 						{
 							// A locked panel shows the lock art, and its UIButton is disabled.
 							// Taps on it are still caught by the touch code, which plays the
@@ -1893,7 +1893,7 @@ namespace Evlelia
 					var fileName = "next_guest_" + string.Format("{0:D3}", GuestDataManager.GetID(panel.type, panel.type == Guest.Type.Cororo ? ConstParams.GameLevel.Easy : Work.gameLevel));
 					panel.menuSprite.ChangeSprite("img_txt_name", fileName + "_nm");
 
-					if (Work.gameData.GetStageState(panel.type, Work.gameLevel) == Data.State.Locked)
+					if (Work.gameData.GetStageState(panel.type, Work.gameLevel) == ConstParams.StageState.Lock)
 					{
 						panel.menuSprite.ChangeSprite("Background", "next_guest_lock");
 						panel.uiButton.enabled = false;

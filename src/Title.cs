@@ -125,7 +125,7 @@ namespace Evlelia
       bool isBossCharaTouched = false;
       // Touch on the mascot is only tested while the menu is accepting input, so it cannot react
       // during fades or dialogs.
-      if (this.touchPointer.GetTouchStatus(0) != TouchPointer.Status.None && this.GetPhase() == (int)Phase.MenuSelect)
+      if (this.touchPointer.GetTouchStatus(0) != TouchStatus.None && this.GetPhase() == (int)Phase.MenuSelect)
       {
         Vector3 centralPos = this.f_sprites[1].GetPosition();
         Vector2 centralSize = this.f_sprites[1].GetSize();

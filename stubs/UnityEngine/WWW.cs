@@ -1,0 +1,36 @@
+// Stand-in for UnityEngine.WWW: a GET in the background, over HTTP through HttpClient (which
+// honours http_proxy) or from a file:// address; a coroutine that yields it waits for the end.
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public sealed class WWW : IDisposable
+	{
+		static readonly HttpClient client = new HttpClient();
+		readonly Task<byte[]> f_task;
+
+		public WWW(string url)
+		{
+			f_task = url.StartsWith("file://") ? Task.Run(() => File.ReadAllBytes(url.Substring(7))) : Get(url);
+		}
+
+		static async Task<byte[]> Get(string url)
+		{
+			using (HttpResponseMessage response = await client.GetAsync(url)) {
+				if (!response.IsSuccessStatusCode) throw new Exception((int)response.StatusCode + " " + response.ReasonPhrase);
+				return await response.Content.ReadAsByteArrayAsync();
+			}
+		}
+
+		public bool isDone { get { return f_task.IsCompleted; } }
+		public string error { get { return f_task.IsFaulted ? f_task.Exception.GetBaseException().Message : null; } }
+		public byte[] bytes { get { return isDone && error == null ? f_task.Result : new byte[0]; } }
+		public string text { get { return Encoding.UTF8.GetString(bytes); } }
+
+		public void Dispose() { }
+	}
+}
