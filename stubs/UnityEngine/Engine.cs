@@ -28,9 +28,10 @@ namespace UnityEngine
 		public static void Back() { Input.escape = true; }
 
 		// One frame: pending Starts, Update, coroutines, LateUpdate, OnRenderImage on cameras,
-		// then the destroys with OnDestroy.
+		// then the destroys with OnDestroy. Web requests made earlier end before it starts.
 		public static void Step()
 		{
+			WWW.WaitPending();
 			Time.Advance();
 			for (int i = 0; i < behaviours.Count; i++) {
 				MonoBehaviour b = behaviours[i];
@@ -63,6 +64,7 @@ namespace UnityEngine
 			objects.Clear();
 			behaviours.Clear();
 			coroutines.Clear();
+			WWW.pending.Clear();
 			quitRequested = false;
 			Time.Reset();
 			Input.Reset();

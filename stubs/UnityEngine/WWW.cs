@@ -1,6 +1,9 @@
 // Stand-in for UnityEngine.WWW: a GET in the background, over HTTP through HttpClient (which
 // honours http_proxy) or from a file:// address; a coroutine that yields it waits for the end.
+// So that runs repeat exactly, the next frame does not start before the request has ended: the
+// answer (or the error) is there from the frame after the request.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -11,11 +14,20 @@ namespace UnityEngine
 	public sealed class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
+		internal static readonly List<Task> pending = new List<Task>();
 		readonly Task<byte[]> f_task;
 
 		public WWW(string url)
 		{
 			f_task = url.StartsWith("file://") ? Task.Run(() => File.ReadAllBytes(url.Substring(7))) : Get(url);
+			pending.Add(f_task);
+		}
+
+		// Called by Engine.Step before a frame.
+		internal static void WaitPending()
+		{
+			foreach (Task t in pending) ((IAsyncResult)t).AsyncWaitHandle.WaitOne();
+			pending.Clear();
 		}
 
 		static async Task<byte[]> Get(string url)
