@@ -92,8 +92,8 @@ public class Program
 		return found == null ? Vector3.zero : found.WorldToScreenPoint(go.transform.position);
 	}
 
-	// Each active object that shows something: its path, screen position and the label's text
-	// or the sprite's name.
+	// Each active object on the screen that shows something: its path, screen position and the
+	// label's text or the sprite's name.
 	static void PrintScreen()
 	{
 		foreach (GameObject go in Engine.objects) {
@@ -105,10 +105,10 @@ public class Program
 			if (label != null && label.enabled) shown = "\"" + label.text + "\"";
 			else if (sprite != null && sprite.enabled) shown = sprite.spriteName;
 			else if (tk != null && (go.renderer == null || go.renderer.enabled)) shown = tk.spriteName;
-			if (shown == null) continue;
+			Vector3 p = ScreenPoint(go);
+			if (shown == null || p.x < 0 || p.x > Screen.width || p.y < 0 || p.y > Screen.height) continue;
 			var path = new StringBuilder(go.name);
 			for (Transform t = go.transform.parent; t != null; t = t.parent) path.Insert(0, t.gameObject.name + "/");
-			Vector3 p = ScreenPoint(go);
 			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} ({1:0}, {2:0}) {3}", path, p.x, p.y, shown));
 		}
 	}

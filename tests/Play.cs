@@ -13,7 +13,8 @@ public static class Play
 		return Path.Combine(Path.GetTempPath(), "takoyaki-test-" + Guid.NewGuid().ToString("N"));
 	}
 
-	public static string Run(string commands, string saveFolder = null)
+	// beforeLine, if given, sees each command line just before the start acts on it.
+	public static string Run(string commands, string saveFolder = null, Action<string> beforeLine = null)
 	{
 		Engine.Reset();
 		// Task wakes the shared sound player and touch pointer once per process.
@@ -23,10 +24,22 @@ public static class Play
 		var output = new StringWriter();
 		Console.SetOut(output);
 		try {
-			Program.Run(new StringReader(commands.Replace("; ", "\n")));
+			Program.Run(new Lines(commands.Replace("; ", "\n"), beforeLine));
 		} finally {
 			Console.SetOut(old);
 		}
 		return output.ToString();
+	}
+
+	class Lines : StringReader
+	{
+		readonly Action<string> f_beforeLine;
+		public Lines(string text, Action<string> beforeLine) : base(text) { f_beforeLine = beforeLine; }
+		public override string ReadLine()
+		{
+			string line = base.ReadLine();
+			if (line != null && f_beforeLine != null) f_beforeLine(line);
+			return line;
+		}
 	}
 }

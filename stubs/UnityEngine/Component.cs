@@ -9,21 +9,15 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		public Renderer renderer { get { return gameObject.GetComponent<Renderer>(); } }
 		public Camera camera { get { return gameObject.GetComponent<Camera>(); } }
 		public Collider collider { get { return gameObject.GetComponent<Collider>(); } }
 		public AudioSource audio { get { return gameObject.GetComponent<AudioSource>(); } }
 
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(string className) { return gameObject.GetComponent(className); }
-		public T[] GetComponents<T>() where T : Component { return gameObject.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
-
-		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -56,7 +50,6 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
 		}
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

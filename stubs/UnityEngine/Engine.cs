@@ -225,7 +225,7 @@ namespace UnityEngine
 		internal static void StopCoroutines(MonoBehaviour owner, string methodName)
 		{
 			foreach (Coroutine c in coroutines) {
-				if (c.owner == owner && (methodName == null || c.methodName == methodName)) c.done = true;
+				if (c.owner == owner && c.methodName == methodName) c.done = true;
 			}
 		}
 

@@ -117,26 +117,12 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver) {
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}
-		}
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			if (!Broadcast(this, methodName, value) && options == SendMessageOptions.RequireReceiver) {
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-			}
-		}
-		static bool Broadcast(GameObject go, string methodName, object value)
-		{
-			bool received = Engine.Send(go, methodName, value);
-			foreach (Transform child in go.transform) received |= Broadcast(child.gameObject, methodName, value);
-			return received;
 		}
 	}
 

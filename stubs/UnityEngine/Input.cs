@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { return f_touch; }
 
 		public static bool GetKey(KeyCode key) { return key == KeyCode.Escape && escape; }
-		public static bool GetKeyDown(KeyCode key) { return key == KeyCode.Escape && escape; }
 
 		public static Vector3 acceleration { get { return Vector3.zero; } }
 		public static Gyroscope gyro { get { return f_gyro; } }
@@ -52,7 +51,7 @@ namespace UnityEngine
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	// No gyroscope on the stand-in's device: every value stays zero.
 	public class Gyroscope

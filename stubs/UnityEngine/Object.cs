@@ -66,14 +66,17 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Copies the component's own fields (not the engine's bookkeeping); references into the
-		// copied tree point to the copy, lists and arrays are copied.
+		// Copies the component's own fields (not the engine's bookkeeping): values, strings,
+		// engine objects (those in the copied tree become their copies), arrays and lists (as
+		// new ones). Other objects, such as dictionaries, are not data Unity copies: the copy
+		// keeps its own.
 		static void CopyFields(Component from, Component to, Dictionary<object, object> map)
 		{
 			if (from is Behaviour b) ((Behaviour)to).enabledRaw = b.enabledRaw;
 			for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					f.SetValue(to, CopyValue(f.GetValue(from), map));
+					object v = f.GetValue(from);
+					if (v == null || v is Object || v is string || v is Array || v is IList || v.GetType().IsValueType) f.SetValue(to, CopyValue(v, map));
 				}
 			}
 		}

@@ -32,11 +32,7 @@ namespace UnityEngine
 			set { localRotation = f_parent == null ? value : Quaternion.Inverse(f_parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
 		public Vector3 lossyScale
 		{
@@ -82,10 +78,6 @@ namespace UnityEngine
 			f_parent = value;
 			if (value != null) value.f_children.Add(this);
 		}
-
-		public Transform root { get { return f_parent == null ? this : f_parent.root; } }
-		public int childCount { get { return f_children.Count; } }
-		public Transform GetChild(int index) { return f_children[index]; }
 
 		// A direct child by name, or a path of names separated by '/'.
 		public Transform Find(string name)

@@ -1,10 +1,13 @@
-// Stand-in for UnityEngine.WWW: a GET in the background, over HTTP through HttpClient (which
-// honours http_proxy) or from a file:// address; a coroutine that yields it waits for the end.
+// Stand-in for UnityEngine.WWW: a GET in the background, over HTTP through HttpClient (with the
+// proxy http_proxy names at the request, as .NET would read it only once a process, so each run
+// in one process may set its own) or from a file:// address; a coroutine that yields it waits for
+// the end.
 // So that runs repeat exactly, the next frame does not start before the request has ended: the
 // answer (or the error) is there from the frame after the request.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -13,7 +16,6 @@ namespace UnityEngine
 {
 	public sealed class WWW : IDisposable
 	{
-		static readonly HttpClient client = new HttpClient();
 		internal static readonly List<Task> pending = new List<Task>();
 		readonly Task<byte[]> f_task;
 
@@ -32,6 +34,8 @@ namespace UnityEngine
 
 		static async Task<byte[]> Get(string url)
 		{
+			string proxy = Environment.GetEnvironmentVariable("http_proxy");
+			using (var client = new HttpClient(new HttpClientHandler { UseProxy = proxy != null, Proxy = proxy == null ? null : new WebProxy(proxy) }))
 			using (HttpResponseMessage response = await client.GetAsync(url)) {
 				if (!response.IsSuccessStatusCode) throw new Exception((int)response.StatusCode + " " + response.ReasonPhrase);
 				return await response.Content.ReadAsByteArrayAsync();

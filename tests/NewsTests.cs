@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading;
+using Evlelia;
+using Xunit;
+
+public class NewsTests
+{
+	static string Today { get { DateTime d = DateTime.Now; return d.Year + "/" + d.Month + "/" + d.Day; } }
+
+	// Plays with http_proxy naming a server on 127.0.0.1 that answers the news list (anything else
+	// 404); with list null nothing listens there. Gives how often the list was asked for.
+	// (HttpListener would refuse the proxy's requests for other hosts, so it is a TcpListener.)
+	static int PlayThroughProxy(string list, string commands, string save, out string shown)
+	{
+		var server = new TcpListener(IPAddress.Loopback, 0);
+		server.Start();
+		int port = ((IPEndPoint)server.LocalEndpoint).Port, asked = 0;
+		if (list == null) server.Stop();
+		else new Thread(() => {
+			try {
+				while (true) using (TcpClient c = server.AcceptTcpClient()) {
+					var reader = new StreamReader(c.GetStream());
+					bool news = reader.ReadLine().Contains("/kurutako_info/information.txt ");
+					while (reader.ReadLine() != "") { }
+					if (news) Interlocked.Increment(ref asked);
+					byte[] body = Encoding.UTF8.GetBytes(news ? list : "");
+					byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + (news ? "200 OK" : "404 Not Found") + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+					c.GetStream().Write(head, 0, head.Length);
+					c.GetStream().Write(body, 0, body.Length);
+				}
+			} catch (Exception) { }
+		}) { IsBackground = true }.Start();
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+		try {
+			shown = Play.Run(commands, save);
+		} finally {
+			Environment.SetEnvironmentVariable("http_proxy", null);
+			server.Stop();
+		}
+		return asked;
+	}
+
+	[Fact]
+	public void TodaysNewsPageOpensOnTheTitleOnceADay()
+	{
+		string save = Play.NewSaveFolder(), shown;
+		string list = "//" + Today + " " + Today + " hidden:" + Today + " " + Today + " todaypage:";
+		Assert.Equal(1, PlayThroughProxy(list, "wait 300; tap button_info_close; wait 60; screen; quit", save, out shown));
+		foreach (string call in new[] { "Init(WebView)", "SetMargins(", "LoadURL(http://info-server.example/kurutako_info/todaypage/index.html)", "SetVisibility(False)" })
+			Assert.Contains("WebViewPlugin " + call, shown);
+		Assert.Contains("/menu_title/button_start/", shown);
+
+		// A second start the same day goes straight on to the title.
+		Assert.Equal(0, PlayThroughProxy(list, "wait 300; screen; quit", save, out shown));
+		Assert.DoesNotContain("WebViewPlugin", shown);
+		Assert.Contains("/menu_title/button_start/", shown);
+	}
+
+	// The day is stamped before the fetch, so with no server the title goes on and the day is used.
+	[Fact]
+	public void TheDayIsStampedEvenWithNoAnswer()
+	{
+		string shown;
+		PlayThroughProxy(null, "wait 200; screen; quit", Play.NewSaveFolder(), out shown);
+		Assert.DoesNotContain("WebViewPlugin", shown);
+		Assert.Contains("/menu_title/button_start/", shown);
+		DateTime d = DateTime.Now;
+		Assert.Equal(d.Year * 10000 + d.Month * 100 + d.Day, FileManager.LoadSystemData().informationDate);
+	}
+
+	// Entries are split by ':'; one whose first or second character is '/' is a comment; an
+	// entry holds today when start <= today <= end; one of its names is picked.
+	[Fact]
+	public void TheListOpensOnlyAnEntryWhoseDatesHoldToday()
+	{
+		var info = (Information)RuntimeHelpers.GetUninitializedObject(typeof(Information));
+		Func<string, string> pick = text => {
+			typeof(Information).GetField("f_informationText", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, text);
+			typeof(Information).GetField("f_nowtime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, 20240615);
+			return (string)typeof(Information).GetMethod("GetInformation", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(info, null);
+		};
+		string others = "//2024/6/15 2024/6/15 c1:\n//2024/6/1 2024/6/30 c2:2024/6/16 2024/12/31 future:2024/1/1 2024/6/14 past";
+		Assert.Null(pick(others));
+		string url = pick(others + ":2024/6/15 2024/6/15 a b:");
+		Assert.Contains(url, new[] { "http://info-server.example/kurutako_info/a/index.html", "http://info-server.example/kurutako_info/b/index.html" });
+	}
+}
