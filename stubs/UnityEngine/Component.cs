@@ -17,6 +17,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(string className) { return gameObject.GetComponent(className); }
+		public T[] GetComponents<T>() where T : Component { return gameObject.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
 	}
 

@@ -55,8 +55,9 @@ namespace UnityEngine
 
 		static bool Live(MonoBehaviour b) { return !b.destroyed && b.enabledRaw && b.gameObject.activeInHierarchy; }
 
-		// Destroys every object, drops queued work and sets time, input and loaded assets back,
-		// so the game can be booted again in the same process.
+		// Destroys every object (with OnDestroy), drops queued work and sets time, input and
+		// loaded assets back. The game's own static fields (Task's first-wake flag, the
+		// PrefabDatabase instance, Work) are not the engine's and keep their values.
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) destroyQueue.Add(go);
@@ -187,13 +188,13 @@ namespace UnityEngine
 		{
 			MethodInfo m = FindMethod(mb.GetType(), name, hasArgs ? args.Length : 0);
 			if (m == null) return false;
-			ParameterInfo[] ps = m.GetParameters();
-			object[] pass = new object[ps.Length];
-			for (int i = 0; i < ps.Length; i++) pass[i] = Convert(args != null && i < args.Length ? args[i] : null, ps[i].ParameterType);
 			try {
+				ParameterInfo[] ps = m.GetParameters();
+				object[] pass = new object[ps.Length];
+				for (int i = 0; i < ps.Length; i++) pass[i] = Convert(args[i], ps[i].ParameterType);
 				m.Invoke(mb, pass);
-			} catch (TargetInvocationException e) {
-				LogException(e.InnerException);
+			} catch (Exception e) {
+				LogException(e is TargetInvocationException ? e.InnerException : e);
 			}
 			return true;
 		}
