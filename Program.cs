@@ -33,7 +33,10 @@ public class Program
 				if (!point) {
 					GameObject go = GameObject.Find(line.Substring(4).Trim());
 					if (go == null) { Console.WriteLine("tap: no active object " + line.Substring(4).Trim()); break; }
-					Vector3 p = ScreenPoint(go);
+					// A button's root may stand apart from what shows it (a menu can move the offset
+					// onto its children): aim at its first collider, its own or a child's.
+					BoxCollider[] boxes = go.GetComponentsInChildren<BoxCollider>();
+					Vector3 p = ScreenPoint(go, boxes.Length == 0 ? go.transform.position : boxes[0].transform.TransformPoint(boxes[0].center));
 					x = p.x; y = p.y;
 				}
 				Engine.Press(x, y); Frames(1);
@@ -51,8 +54,8 @@ public class Program
 	}
 
 	// The menu camera (orthographic, one unit a pixel, drawing the menu layer, clip planes as
-	// GameCamera sets them for 2D) with Panel under
-	// it, the analytics and ad objects, and the object holding Main, which wakes last.
+	// GameCamera sets them for 2D) with Panel under it, the analytics and ad objects, and the
+	// object holding Main, which wakes last.
 	static void CreateScene()
 	{
 		var cameraObject = new GameObject("Camera");
@@ -79,17 +82,18 @@ public class Program
 		for (int i = 0; i < count && !Engine.quitRequested; i++) Engine.Step();
 	}
 
-	// Through the camera that draws the object's layer (or the first camera).
-	static Vector3 ScreenPoint(GameObject go)
+	// A world point on the screen, through the camera that draws the object's layer (or the first
+	// camera).
+	static Vector3 ScreenPoint(GameObject go, Vector3 world)
 	{
 		Camera found = null;
 		foreach (GameObject o in Engine.objects) {
 			Camera c = o.GetComponent<Camera>();
 			if (c == null || !c.enabled || !o.activeInHierarchy) continue;
-			if ((c.cullingMask & (1 << go.layer)) != 0) return c.WorldToScreenPoint(go.transform.position);
+			if ((c.cullingMask & (1 << go.layer)) != 0) return c.WorldToScreenPoint(world);
 			if (found == null) found = c;
 		}
-		return found == null ? Vector3.zero : found.WorldToScreenPoint(go.transform.position);
+		return found == null ? Vector3.zero : found.WorldToScreenPoint(world);
 	}
 
 	// Each active object on the screen that shows something: its path, screen position and the
@@ -105,7 +109,7 @@ public class Program
 			if (label != null && label.enabled) shown = "\"" + label.text + "\"";
 			else if (sprite != null && sprite.enabled) shown = sprite.spriteName;
 			else if (tk != null && (go.renderer == null || go.renderer.enabled)) shown = tk.spriteName;
-			Vector3 p = ScreenPoint(go);
+			Vector3 p = ScreenPoint(go, go.transform.position);
 			if (shown == null || p.x < 0 || p.x > Screen.width || p.y < 0 || p.y > Screen.height) continue;
 			var path = new StringBuilder(go.name);
 			for (Transform t = go.transform.parent; t != null; t = t.parent) path.Insert(0, t.gameObject.name + "/");

@@ -60,18 +60,20 @@ public class NewsTests
 		Assert.Equal(0, PlayThroughProxy(list, "wait 300; screen; quit", save, out shown));
 		Assert.DoesNotContain("WebViewPlugin", shown);
 		Assert.Contains("/menu_title/button_start/", shown);
+		Directory.Delete(save, true);
 	}
 
 	// The day is stamped before the fetch, so with no server the title goes on and the day is used.
 	[Fact]
 	public void TheDayIsStampedEvenWithNoAnswer()
 	{
-		string shown;
-		PlayThroughProxy(null, "wait 200; screen; quit", Play.NewSaveFolder(), out shown);
+		string save = Play.NewSaveFolder(), shown;
+		PlayThroughProxy(null, "wait 200; screen; quit", save, out shown);
 		Assert.DoesNotContain("WebViewPlugin", shown);
 		Assert.Contains("/menu_title/button_start/", shown);
 		DateTime d = DateTime.Now;
 		Assert.Equal(d.Year * 10000 + d.Month * 100 + d.Day, FileManager.LoadSystemData().informationDate);
+		Directory.Delete(save, true);
 	}
 
 	// Entries are split by ':'; one whose first or second character is '/' is a comment; an

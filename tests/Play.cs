@@ -19,6 +19,11 @@ public static class Play
 		Engine.Reset();
 		// Task wakes the shared sound player and touch pointer once per process.
 		typeof(Evlelia.Task).GetField("f_systemInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		// A run that ends in the exit question leaves its pause groups set.
+		typeof(Evlelia.Base).GetField("f_pauseMask", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+		// The prefab database is made once per process, as the scene's first object; Reset destroyed it.
+		typeof(Evlelia.PrefabDatabase).GetField("f_instance", BindingFlags.NonPublic | BindingFlags.Static)
+			.SetValue(null, new GameObject("PrefabDatabase").AddComponent("PrefabDatabase"));
 		Environment.SetEnvironmentVariable("TAKOYAKI_DATA", saveFolder ?? NewSaveFolder());
 		TextWriter old = Console.Out;
 		var output = new StringWriter();

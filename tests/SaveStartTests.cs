@@ -45,6 +45,7 @@ public class SaveStartTests
 		Assert.Equal(ConstParams.StageState.Lock, Work.gameData.easyStageStates[7]);
 		Assert.Equal(0.3f, Work.systemData.soundVolume);
 		AssertSameGoodCopies(save);
+		Directory.Delete(save, true);
 	}
 
 	// Game data of the thirteen-guest form with no migration marker moves up one slot, slot 0

@@ -12,10 +12,16 @@ public class TitleTests
 {
 	// Plays with each command echoed as "> command"; part i (from 1) holds what the i-th "screen"
 	// printed and the log up to the next one.
+	// A save folder made here is removed after.
 	public static string[] Screens(string commands, string save = null, Action<string> beforeLine = null)
 	{
-		return Play.Run(commands, save, line => { Console.WriteLine("> " + line); if (beforeLine != null) beforeLine(line); })
-			.Split("> screen\n");
+		string folder = save ?? Play.NewSaveFolder();
+		try {
+			return Play.Run(commands, folder, line => { Console.WriteLine("> " + line); if (beforeLine != null) beforeLine(line); })
+				.Split("> screen\n");
+		} finally {
+			if (save == null && Directory.Exists(folder)) Directory.Delete(folder, true);
+		}
 	}
 
 	[Fact]
@@ -58,6 +64,7 @@ public class TitleTests
 		Environment.SetEnvironmentVariable("TAKOYAKI_DATA", save);
 		Work.Load();
 		Assert.Equal(0.5f, Work.systemData.soundVolume, 3);
+		Directory.Delete(save, true);
 	}
 
 	[Fact]
@@ -70,6 +77,7 @@ public class TitleTests
 		Assert.Contains("btn_sq_sound_3", s[1]);
 		Assert.True(File.Exists(file));
 		Assert.Equal(before, File.GetLastWriteTimeUtc(file));
+		Directory.Delete(save, true);
 	}
 
 	[Fact]
@@ -87,10 +95,10 @@ public class TitleTests
 	{
 		string[] s = Screens("wait 300; tap button_copyright; wait 40; screen; tap button_no; wait 40; screen; tap button_copyright; wait 40; tap button_yes; wait 40; screen; quit");
 		Assert.Contains("/menu_dialog_00/text_00 (320, 628) dialog_text02", s[1]);
-		Assert.DoesNotContain("OpenURL", s[2]);
+		Assert.DoesNotContain("OpenURL", s[1]);
 		Assert.Contains("/menu_title/button_start/", s[2]);
 		Assert.DoesNotContain("menu_dialog_00", s[2]);
-		Assert.Contains("OpenURL http://official-site.example", s[3]);
+		Assert.Contains("OpenURL http://official-site.example", s[2]);
 		Assert.Contains("/menu_title/button_start/", s[3]);
 	}
 
@@ -114,7 +122,7 @@ public class TitleTests
 	[Fact]
 	public void TheBackKeyIsRefusedDuringAWipeOrABlank()
 	{
-		string[] s = Screens("wait 300; tap button_start; back; wait 100; screen; quit");
+		string[] s = Screens("wait 300; tap button_start; wait 5; back; wait 100; screen; quit");
 		Assert.Contains("/button_next_mode/button_stage/", s[1]);
 		Assert.DoesNotContain("dialog_text08", s[0] + s[1]);
 		s = Screens("wait 300; tap button_sns; wait 60; back; wait 20; screen; quit");

@@ -68,6 +68,7 @@ namespace UnityEngine
 		// Narrows [near, far] to where the ray is inside the box along one axis.
 		static bool Slab(float o, float d, float size, ref float near, ref float far)
 		{
+			if (float.IsNaN(o) || float.IsNaN(d)) return false;	// a box scaled to nothing
 			float h = size * 0.5f;
 			if (d == 0) return o >= -h && o <= h;
 			float a = (-h - o) / d, b = (h - o) / d;
