@@ -1510,9 +1510,9 @@ namespace Evlelia
 			if (GetPhaseTime() == 0)
 			{
 				Disable();
-				// The page index is cast to a guest type here. FocusGuestPanel converts it back
-				// and subtracts one when panel 0 is absent.
-				FocusGuestPanel((Guest.Type)f_nextPageNo, 15);
+				// The page's guest type is passed; FocusGuestPanel subtracts one when panel 0 is
+				// absent.
+				FocusGuestPanel(f_panels[f_nextPageNo].type, 15);
 			}
 			else if (GetPhaseTime() == 10)
 			{

@@ -10,9 +10,10 @@ namespace Evlelia
 	{
 		// Frame rate, the time base of every tween and timer: Task.OnAwake sets it as
 		// Application.targetFrameRate, and the Move methods turn frames into seconds with it.
-		// 60: the comments beside those conversions count at 60 (Sprite, GameCamera, MenuSprite,
-		// StageSelect); Guest needs more than 7 (% FPS == 7) and Ball divides it by 5.
-		public const int FPS = 60;
+		// 30: Game.AddScore splits each second of cook time at frames 10/20, 40/50, 70/80 and
+		// 120/150 (thirds of a second at 30), and the time bonus of 1500 a second adds 50 a frame.
+		// Guest needs more than 7 (% FPS == 7) and Ball divides it by 5.
+		public const int FPS = 30;
 		// Touch slots; TouchPointer fills slots 0 and 1 (its own TOUCH_MAX is 2).
 		public const int TOUCH_MAX = 2;
 		// Draws the bounding boxes of animation sprites.

@@ -76,11 +76,10 @@ public class SocialTests
 	public void EachLevelAndTimeShowsItsLeaderboard()
 	{
 		string shown = TitleTests.Screens("wait 300; tap button_start; wait 100; tap button_stage; wait 60; tap button_easy_leaderboards_android; wait 10;"
-			+ " tap button_normal_leaderboards_android; wait 10; tap button_hard_leaderboards_android; wait 10; quit")[0];
+			+ " tap button_normal_leaderboards_android; wait 10; tap button_hard_leaderboards_android; wait 10; tap button_menu; wait 60; tap button_ScoreAttack; wait 60;"
+			+ " tap button_time_a_leaderboards_android; wait 10; tap button_time_b_leaderboards_android; wait 10; tap button_time_c_leaderboards_android; wait 10; quit")[0];
 		AssertShownInOrder(Work.shopLeaderboardIDs, shown);
-		shown = TitleTests.Screens("wait 300; tap button_start; wait 100; tap button_ScoreAttack; wait 60; tap button_time_a_leaderboards_android; wait 10;"
-			+ " tap button_time_b_leaderboards_android; wait 10; tap button_time_c_leaderboards_android; wait 10; quit")[0];
-		AssertShownInOrder(Work.timeAttackLeaderboardIDs, shown);
+		AssertShownInOrder(Work.timeAttackLeaderboardIDs, shown.Substring(shown.IndexOf("> tap button_menu")));
 		Assert.Equal("CgkIkrXhv6kOEAIQLQ", Work.timeAttackLeaderboardIDs[2]);
 
 		string[] s = TitleTests.Screens("wait 300; tap button_sns; wait 60; tap button_google_play_games; wait 20; tap button_back; wait 150; tap button_start; wait 100;"
