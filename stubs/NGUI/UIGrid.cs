@@ -1,10 +1,15 @@
 // Stands in for NGUI 2.x UIGrid, a single horizontal row: Reposition puts the active children
-// cellWidth apart from x = 0.
+// cellWidth apart from x = 0. It does so once at Start, as NGUI's grid does.
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
 	public float cellWidth = 200f;
+
+	void Start()
+	{
+		Reposition();
+	}
 
 	public void Reposition()
 	{
