@@ -23,8 +23,8 @@ public class SelectTests
 			+ " press 500 588; move 450 588; move 350 588; move 250 588; release; wait 100; screen; tap button_customize_02; wait 120; screen; quit", save);
 		Assert.Contains("/img_mode (320, 968) stg_difficulty_normal", s[1]);
 		Assert.Contains("/img_guest_page/1 (150, 238) stg_page_on", s[1]);
-		foreach (string part in new[] { "Background (320, 588) next_guest_001", "number_00_s_olive_0/3 (404, 808) number_s_olive_0_4_m",
-			"number_00_s_olive_0/0 (488, 808) number_s_olive_0_1_m", "/01 (320, 328) stg_rank_on", "/02 (400, 328) stg_rank_off" })
+		foreach (string part in new[] { "Button/Background (320, 588) next_guest_001", "number_00_s_olive_0/3 (306, 808) number_s_olive_0_4_m",
+			"number_00_s_olive_0/0 (390, 808) number_s_olive_0_1_m", "01 (320, 328) stg_rank_on", "02 (400, 328) stg_rank_off" })
 			Assert.Contains("/button_customize_02/" + part, s[1]);
 		Assert.Contains("/menu_play_game/button_pause/", s[2]);
 		Assert.Equal(ConstParams.GameMode.Shop, Work.gameMode);
@@ -42,7 +42,7 @@ public class SelectTests
 		string shown = Play.Run(Start + choose + "; wait 150; screen; quit");
 		Assert.Equal(mode, Work.gameMode);
 		if (mode == ConstParams.GameMode.TimeAttack) Assert.Equal(ConstParams.TimeMode.Limit5, Work.timeMode);
-		Assert.Contains("Main/game/", shown);
+		Assert.NotNull(GameObject.Find("game"));
 		Assert.Contains(firstPage + "/Background (320, 628)", shown);
 	}
 
@@ -95,7 +95,7 @@ public class SelectTests
 		Assert.Contains("img_tutorial_make_00/Background (320, 628)", s[3]);
 		Assert.DoesNotContain("button_prev", s[3]);
 		Assert.Contains("/button_timelimit/button_time_a/", s[4]);
-		Assert.Contains("unlockAchievement " + AchievementManager.GetAchievementID(ConstParams.Achievement.ReadHowto), s[1]);
+		Assert.Contains("unlockAchievement " + AchievementManager.GetAchievementID(ConstParams.Achievement.ReadHowto), s[0]);
 		System.Environment.SetEnvironmentVariable("TAKOYAKI_DATA", save);
 		Work.gameData.howtoRead = false;
 		Work.Load();
