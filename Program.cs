@@ -101,7 +101,8 @@ public class Program
 	static void PrintScreen()
 	{
 		foreach (GameObject go in Engine.objects) {
-			if (!go.activeInHierarchy) continue;
+			Vector3 size = go.transform.lossyScale;
+			if (!go.activeInHierarchy || size.x == 0 || size.y == 0) continue;	// scaled to nothing
 			string shown = null;
 			UILabel label = go.GetComponent<UILabel>();
 			UISprite sprite = go.GetComponent<UISprite>();

@@ -882,7 +882,6 @@ namespace Evlelia {
 					f_sprites[i].SetImage("bg_middle");
 					f_sprites[i].SetParent(f_sprites[SPRITE_TOP_PARENT].GetGameObject());
 					f_sprites[i].SetPosition(0, -cameraHeight, ConstParams.LAYER_BG-0.5f);
-					f_sprites[i].SetVisible(false);
 					break;
 				case SPRITE_GRIDDLE_RIGHT:
 					f_sprites[i].SetImage("bg_middle");
@@ -891,7 +890,6 @@ namespace Evlelia {
 					// The right griddle reuses the left image mirrored on X, which is why the
 					// right hole table mirrors the left one.
 					f_sprites[i].SetScale(-1, 1, 1);
-					f_sprites[i].SetVisible(false);
 					break;
 				case SPRITE_TOPPING_BG:
 					f_sprites[i].SetImage("plane_sprite");

@@ -64,8 +64,8 @@ public class CookTests
 		bool bad = false;
 		string[] s = Play(Round + $"; {Tako}; {Taps(Holes, 1)}; wait 3; screen; {Dough}; {Taps(Holes, 2)}; {Oil}; {Oiled(1)}; screen; "
 			+ Cook(false, 1) + $"; {Roll(1)}; wait 76; " + Taps(Holes, 1) + "; wait 3; screen;"
-			+ $" tap button_up; wait 30; screen; tap button_t_guide; wait 30; tap button_left; wait 30; {Dough}; tap 440 578; wait 1; screen;"
-			+ $" tap button_right; wait 30; tap button_right; wait 30; {Dough}; tap 200 578; wait 1; screen; tap button_left; wait 30;"
+			+ $" tap button_up; wait 30; screen; tap button_t_guide; wait 30; tap button_left; wait 30; {Dough}; tap 440 578; wait 5; screen;"
+			+ $" tap button_right; wait 30; tap button_right; wait 30; {Dough}; tap 200 578; wait 5; screen; tap button_left; wait 30;"
 			+ $" tap button_m_guide; wait 60; tap button_howto; wait 100; {Mayo}; {Taps(Slots, 0)}; {Bonito}; {Taps(Slots, 0)}; {Sauce}; {Taps(Slots, 0)};"
 			+ $" {Seaweed}; {Taps(Slots, 0)}; screen; tap button_trash; wait 60; screen; tap button_b_guide; wait 1000; screen", save,
 			line => bad |= line == "screen" && !bad && GameObject.Find("se_#0 se_bad") != null);

@@ -14,14 +14,14 @@ public class ModeTests
 
 	static string Touch(int x, int y) { return "press " + x + " " + y + "; wait 1; release; wait 1; "; }
 
-	// Cooks a ball in each of the first n holes as a player does: oil (quick strokes), dough,
-	// octopus; after 3 s three turns of the pick 2 s apart; then, `ready` frames on, a touch sends
-	// each to the tray.
-	public static string Cook(int n, int ready = 150)
+	// Cooks a ball in each of the first n holes as a player does (30 frames a second): oil (quick
+	// strokes), dough, octopus; after 3 s three turns of the pick 2 s apart; then, `ready` frames
+	// on, a touch sends each to the tray.
+	public static string Cook(int n, int ready = 75)
 	{
 		var s = new StringBuilder();
 		string[] before = { "tap button_m_item01_griddle01; ", "tap button_m_item01_griddle02; ", "tap button_m_item01_griddle03; ",
-			"tap button_m_item01_griddle04; wait 200; ", "wait 130; ", "wait 130; ", "wait " + ready + "; " };
+			"tap button_m_item01_griddle04; wait 100; ", "wait 65; ", "wait 65; ", "wait " + ready + "; " };
 		for (int step = 0; step < 7; step++) {
 			s.Append(before[step]);
 			for (int i = 0; i < n; i++) {
@@ -61,7 +61,7 @@ public class ModeTests
 		Work.Load();
 		for (int i = 0; i < 3; i++) Work.gameData.SetTimeAttackScore(ConstParams.TimeMode.Limit2, i, new[] { 8, 5, 3 }[i]);
 		Work.Save(Work.SaveType.Game);
-		string[] s = TitleTests.Screens(ScoreAttack + "wait 60; screen; wait 240; " + Cook(6) + Top("1234") + "tap button_b_finish; wait 6600; screen; quit", save);
+		string[] s = TitleTests.Screens(ScoreAttack + "wait 60; screen; wait 240; " + Cook(6) + Top("1234") + "tap button_b_finish; wait 3000; screen; quit", save);
 		Assert.Contains("icon_ScoreAttack_countdown (320, 568) countdown_3", s[1]);
 		Assert.Contains("menu_result_sa/number_00_l_red_0/0 (450, 918) number_l_red_0_6_m", s[2]);
 		for (int i = 1; i <= 3; i++) Assert.Contains($"number_0{i}_s_olive_0/0 (468, {668 - 80 * i}) number_s_olive_0_{"865"[i - 1]}_m", s[2]);
