@@ -1,11 +1,7 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Text;
-using System.Threading;
 using Evlelia;
 using Xunit;
 
@@ -13,36 +9,13 @@ public class NewsTests
 {
 	static string Today { get { DateTime d = DateTime.Now; return d.Year + "/" + d.Month + "/" + d.Day; } }
 
-	// Plays with http_proxy naming a server on 127.0.0.1 that answers the news list (anything else
-	// 404); with list null nothing listens there. Gives how often the list was asked for.
-	// (HttpListener would refuse the proxy's requests for other hosts, so it is a TcpListener.)
+	// Plays with a server that answers the news list (see Play.WithServer); gives how often the
+	// list was asked for.
 	static int PlayThroughProxy(string list, string commands, string save, out string shown)
 	{
-		var server = new TcpListener(IPAddress.Loopback, 0);
-		server.Start();
-		int port = ((IPEndPoint)server.LocalEndpoint).Port, asked = 0;
-		if (list == null) server.Stop();
-		else new Thread(() => {
-			try {
-				while (true) using (TcpClient c = server.AcceptTcpClient()) {
-					var reader = new StreamReader(c.GetStream());
-					bool news = reader.ReadLine().Contains("/kurutako_info/information.txt ");
-					while (reader.ReadLine() != "") { }
-					if (news) Interlocked.Increment(ref asked);
-					byte[] body = Encoding.UTF8.GetBytes(news ? list : "");
-					byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + (news ? "200 OK" : "404 Not Found") + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
-					c.GetStream().Write(head, 0, head.Length);
-					c.GetStream().Write(body, 0, body.Length);
-				}
-			} catch (Exception) { }
-		}) { IsBackground = true }.Start();
-		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
-		try {
-			shown = Play.Run(commands, save);
-		} finally {
-			Environment.SetEnvironmentVariable("http_proxy", null);
-			server.Stop();
-		}
+		string output = null;
+		int asked = Play.WithServer("/kurutako_info/information.txt", list, () => output = Play.Run(commands, save));
+		shown = output;
 		return asked;
 	}
 

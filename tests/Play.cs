@@ -1,6 +1,10 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 
 // Plays the game in this process through the start's own code (Program.Run), as a player types
@@ -46,5 +50,38 @@ public static class Play
 			if (line != null && f_beforeLine != null) f_beforeLine(line);
 			return line;
 		}
+	}
+
+	// Runs play with http_proxy naming a server on 127.0.0.1 that answers a request for path with
+	// body (anything else 404); with body null nothing listens there. Gives how often path was
+	// asked for. (HttpListener would refuse the proxy's requests for other hosts.)
+	public static int WithServer(string path, string body, Action play)
+	{
+		var server = new TcpListener(IPAddress.Loopback, 0);
+		server.Start();
+		int port = ((IPEndPoint)server.LocalEndpoint).Port, asked = 0;
+		if (body == null) server.Stop();
+		else new Thread(() => {
+			try {
+				while (true) using (TcpClient c = server.AcceptTcpClient()) {
+					var reader = new StreamReader(c.GetStream());
+					bool hit = reader.ReadLine().Contains(path + " ");
+					while (reader.ReadLine() != "") { }
+					if (hit) Interlocked.Increment(ref asked);
+					byte[] b = Encoding.UTF8.GetBytes(hit ? body : "");
+					byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + (hit ? "200 OK" : "404 Not Found") + "\r\nContent-Length: " + b.Length + "\r\nConnection: close\r\n\r\n");
+					c.GetStream().Write(head, 0, head.Length);
+					c.GetStream().Write(b, 0, b.Length);
+				}
+			} catch (Exception) { }
+		}) { IsBackground = true }.Start();
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+		try {
+			play();
+		} finally {
+			Environment.SetEnvironmentVariable("http_proxy", null);
+			server.Stop();
+		}
+		return asked;
 	}
 }

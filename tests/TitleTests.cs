@@ -1,9 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using Evlelia;
 using UnityEngine;
 using Xunit;
@@ -130,41 +126,20 @@ public class TitleTests
 		Assert.DoesNotContain("dialog_text08", s[1]);
 	}
 
-	// Plays as a fresh start (the check is made once a process) with http_proxy naming a server on
-	// 127.0.0.1 that answers the check with body (other paths 404); with body null nothing listens.
-	// Gives how often the check was asked.
+	// Plays as a fresh start (the check is made once a process) with a server that answers the
+	// check with body (see Play.WithServer). Gives how often the check was asked.
 	static int PlayWithCheckServer(string body, string commands, out string[] shown)
 	{
-		var server = new TcpListener(IPAddress.Loopback, 0);
-		server.Start();
-		int port = ((IPEndPoint)server.LocalEndpoint).Port, asked = 0;
-		if (body == null) server.Stop();
-		else new Thread(() => {
-			try {
-				while (true) using (TcpClient c = server.AcceptTcpClient()) {
-					var reader = new StreamReader(c.GetStream());
-					bool check = reader.ReadLine().Contains("/kurutako/bakabon_ver_check.php ");
-					while (reader.ReadLine() != "") { }
-					if (check) Interlocked.Increment(ref asked);
-					byte[] b = Encoding.UTF8.GetBytes(check ? body : "");
-					byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + (check ? "200 OK" : "404 Not Found") + "\r\nContent-Length: " + b.Length + "\r\nConnection: close\r\n\r\n");
-					c.GetStream().Write(head, 0, head.Length);
-					c.GetStream().Write(b, 0, b.Length);
-				}
-			} catch (Exception) { }
-		}) { IsBackground = true }.Start();
 		bool oldCheck = Work.bakatakoCheck, oldOn = Work.bakabonAppeared;
 		Work.bakatakoCheck = false;
-		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+		string[] s = null;
 		try {
-			shown = Screens(commands);
+			return Play.WithServer("/kurutako/bakabon_ver_check.php", body, () => s = Screens(commands));
 		} finally {
-			Environment.SetEnvironmentVariable("http_proxy", null);
-			server.Stop();
+			shown = s;
 			Work.bakatakoCheck = oldCheck;
 			Work.bakabonAppeared = oldOn;
 		}
-		return asked;
 	}
 
 	// "TRUE\n": the title's guide blinks, mode select shows its guide and the guest list holds the
