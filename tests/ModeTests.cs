@@ -73,6 +73,7 @@ public class ModeTests
 		Directory.Delete(save, true);
 	}
 
+	// The time screen's other buttons: the clock shows 180 or 300 s as the round starts.
 	[Theory]
 	[InlineData("b", "180")]
 	[InlineData("c", "300")]
@@ -117,8 +118,9 @@ public class ModeTests
 		Assert.Contains("number_00_l_red_0/0 (140, 278) number_l_red_0_1_m", s[1]);
 	}
 
-	// Endless: no clock; the round is left only by pause (which has no retry) → menu → yes, back to
-	// the mode select screen; the game save is not touched and nothing is reported.
+	// Endless: no clock (still playing, untimed, after more than two minutes); the round is left
+	// only by pause (which has no retry) → menu → yes, back to the mode select screen; the game
+	// save is not touched and nothing is reported.
 	[Fact]
 	public void EndlessHasNoClockAndEndsThroughPauseWithoutSaving()
 	{

@@ -19,6 +19,13 @@ public class ResultTests
 	static int Number(string screen, string block) => int.Parse(string.Concat(Regex.Matches(screen, block + @"/(\d) \S+ \S+ number_\w+_(\d)_m")
 		.OrderByDescending(m => m.Groups[1].Value).Select(m => m.Groups[2].Value)));
 
+	// The star dialog shows n stars on and its telop for n.
+	static void Stars(string screen, int n)
+	{
+		for (int i = 0; i < 3; i++) Assert.Contains($"dialog_star/star/{i + 1} ({190 + 130 * i}, {(i == 1 ? 728 : 708)}) eff_star_{(i < n ? "on" : "off")}", screen);
+		Assert.Contains("dialog_star/telop (320, 548) eff_star_telop" + n, screen);
+	}
+
 	// A save with the Easy ranks of Cororo, Oyaji and the other guests (Bakabon keeps 0) and the
 	// Easy illustration earned or not.
 	static string Saved(int cororo, int oyaji, int others, bool reward = false)
@@ -28,37 +35,40 @@ public class ResultTests
 		Work.Load();
 		for (int g = 1; g < 14; g++) Work.gameData.SetStageRank(g == 1 ? cororo : g == 2 ? oyaji : others, (Guest.Type)g, ConstParams.GameLevel.Easy);
 		Work.systemData.rewardViews[0] = reward;
+		Work.systemData.updated = true;
 		Work.Save();
 		return save;
 	}
 
 	// Both orders served: the result counts up (a tap jumps to the final numbers), the new best
 	// shows, Yes posts the screenshot and the text with guest, level and score; the stars are the
-	// GuestParams thresholds met; Next (after the note on Cororo's illustration) plays Oyaji.
+	// GuestParams thresholds met; Next (after the note on Cororo's illustration, and no interstitial
+	// once posted) plays Oyaji.
 	[Fact]
 	public void AShopResultCountsUpSharesTheNewBestAndShowsTheStars()
 	{
 		string save = Play.NewSaveFolder();
-		int score = 0;
+		int score = 0, technique = 0;
 		string[] s = TitleTests.Screens(Shop + ModeTests.Cook(6) + ModeTests.Top("1234", "wait 60; tap button_m_guide; wait 60; tap button_howto; wait 100; ")
 			+ "tap button_b_finish; wait 100; " + ModeTests.Cook(6) + ModeTests.Top("1") + "tap button_b_finish; wait 200; tap button_game_start; wait 160; screen; "
-			+ "tap 320 600; wait 2; screen; wait 200; screen; tap button_yes; wait 300; screen; tap button_Next; wait 60; screen; " + Ok + "wait 600; quit",
-			save, line => { if (line == "tap button_game_start") score = Work.gameTechnicleScore + Work.gameBonusScore; });
+			+ "tap 320 600; wait 2; screen; wait 200; screen; tap button_yes; wait 120; screen; wait 150; screen; tap button_Next; wait 60; screen; " + Ok + "wait 600; quit",
+			save, line => { if (line == "tap button_game_start") { technique = Work.gameTechnicleScore; score = technique + Work.gameBonusScore; } });
 		Assert.Contains("/menu_result/", s[1]);
-		Assert.True(Number(s[1], "number_01_l_red_0") < score);
+		Assert.DoesNotContain("number_01_l_red_0", s[1]);
 		Assert.Equal(12, Number(s[2], "number_00_l_red_0"));
 		Assert.Equal(score, Number(s[2], "number_01_l_red_0"));
-		Assert.Equal(Work.gameTechnicleScore, Number(s[2], "number_00_s_olive_0"));
+		Assert.Equal(technique, Number(s[2], "number_00_s_olive_0"));
 		Assert.Contains("/dialog_NewBestScore/", s[3]);
 		Assert.Contains("text_00 (320, 628) dialog_text07", s[3]);
 		Assert.Contains($"PostMessage Twitter: text \"コロロ（かんたん）のお客さんに{score}点のたこ焼きを出したよ！\" url  image {Application.persistentDataPath}/image.png", s[3]);
 		Assert.True(File.Exists(Path.Combine(save, "files", "image.png")) && File.Exists(Path.Combine(save, "Documents", "image.png")));
-		for (int i = 0; i < 3; i++)
-			Assert.Contains($"dialog_star/star/{i + 1} ({new[] { 190, 320, 450 }[i]}, {(i == 1 ? 728 : 708)}) eff_star_{(score >= GuestDataManager.GetRankScore(Guest.Type.Cororo, ConstParams.GameLevel.Easy, i) ? "on" : "off")}", s[4]);
-		Assert.Contains("/menu_result/button_Next/", s[4]);
-		Assert.Contains("text_00 (320, 628) dialog_text11", s[5]);
-		Assert.Contains("STAGE MODE / Oyaji / EASY", s[5]);
-		Assert.DoesNotContain("NendAdInterstitial.Show", s[5]);
+		int stars = Enumerable.Range(0, 3).Count(i => score >= GuestDataManager.GetRankScore(Guest.Type.Cororo, ConstParams.GameLevel.Easy, i));
+		Assert.True(stars > 0);
+		Stars(s[4], stars);
+		Assert.Contains("/menu_result/button_Next/", s[5]);
+		Assert.Contains("text_00 (320, 628) dialog_text11", s[6]);
+		Assert.Contains("STAGE MODE / Oyaji / EASY", s[6]);
+		Assert.DoesNotContain("NendAdInterstitial.Show", s[6]);
 		Directory.Delete(save, true);
 	}
 
@@ -73,13 +83,13 @@ public class ResultTests
 			+ "tap button_yes; wait 200; screen; tap button_Retry; wait 400; screen; wait 3800; screen; tap button_Select; wait 300; screen; quit", save);
 		Assert.Contains("menu_result_sa/number_00_l_red_0/0 (450, 918) number_l_red_0_6_m", s[1]);
 		Assert.Contains("text_00 (320, 628) dialog_text07", s[1]);
-		Assert.Contains($"PostMessage Twitter: text \"2分のタイムアタックでたこ焼きを6個焼いたよ！\" url  image {Application.persistentDataPath}/image.png", s[2]);
+		Assert.Contains($"PostMessage Twitter: text \"2分のタイムアタックでたこ焼きを6個焼いたよ！\" url  image {Application.persistentDataPath}/image.png", s[1]);
 		Assert.True(File.Exists(Path.Combine(save, "files", "image.png")));
 		Assert.Contains("/menu_result_sa/button_Retry/", s[2]);
-		Assert.Contains("SCORE ATTACK MODE / 2 MINUTES", s[3]);
+		Assert.Contains("SCORE ATTACK MODE / 2 MINUTES", s[2]);
 		Assert.Contains("menu_result_sa/number_00_l_red_0/0 (450, 918) number_l_red_0_0_m", s[4]);
 		Assert.DoesNotContain("dialog_text07", s[4]);
-		Assert.Contains("NendAdInterstitial.Show", s[5]);
+		Assert.Contains("NendAdInterstitial.Show", s[4]);
 		Assert.Contains("/button_next_mode/button_ScoreAttack/", s[5]);
 		Directory.Delete(save, true);
 	}
@@ -105,65 +115,71 @@ public class ResultTests
 		Directory.Delete(save, true);
 	}
 
-	// Oyaji at rank 1 keeps the level's illustration, Cororo at rank 2 (below three stars) its own:
-	// leaving the result gives only the note on Cororo's, and nothing is saved.
+	// Oyaji not yet played (locked, rank 0) keeps the level's illustration, Cororo at rank 2 (below
+	// three stars) its own: after a time-up round (no stars; no Next, as Oyaji is locked) leaving
+	// the result gives only the note on Cororo's, and nothing is saved.
 	[Fact]
 	public void NoRewardWhileAGuestIsBelowRank2OrCororoBelowThreeStars()
 	{
-		string save = Saved(2, 1, 3);
-		string[] s = TitleTests.Screens(Shop + TimeUp + "screen; tap button_Select; wait 60; screen; " + Ok + "wait 300; screen; quit", save);
-		for (int i = 1; i <= 3; i++) Assert.Contains($"dialog_star/star/{i} ", s[1]);
-		Assert.DoesNotContain("eff_star_on", s[1]);
-		Assert.Contains("text_00 (320, 628) dialog_text11", s[2]);
+		string save = Saved(2, 0, 3);
+		Work.gameData.easyStageStates[2] = ConstParams.StageState.Lock;
+		Work.Save();
+		string[] s = TitleTests.Screens(Shop + "wait 2800; tap button_game_start; wait 240; screen; wait 90; screen; tap button_Select; wait 60; screen; " + Ok + "wait 300; screen; quit", save);
+		Stars(s[1], 0);
+		Assert.Contains("/menu_result/button_Retry/", s[2]);
+		Assert.DoesNotContain("button_Next", s[2]);
+		Assert.Contains("text_00 (320, 628) dialog_text11", s[3]);
 		Assert.DoesNotContain("reward_graphics", string.Concat(s));
-		Assert.Contains("/menu_next_bg/", s[3]);
+		Assert.Contains("/menu_next_bg/", s[4]);
 		Work.Load();
 		Assert.False(Work.systemData.rewardViews[0] || Work.systemData.cororoRewardViews[0]);
 		Directory.Delete(save, true);
 	}
 
-	// The stars for totals at and around Cororo's Easy thresholds (52000, 82000, 112000), given to
-	// the result of a round (Retry plays the next).
+	// The stars for totals just under and at Cororo's Easy thresholds (52000, 82000, 112000): each is
+	// set, and the time-up cleared, as a time-up round hands over to its result (Retry plays the next).
 	[Fact]
 	public void StarsAreTheThresholdsTheTotalReaches()
 	{
 		int[] totals = { 51999, 82000, 112000 };
 		int k = 0;
 		bool armed = false;
-		string round = TimeUp + "tap 320 600; wait 300; screen; tap button_Retry; wait 300; tap button_game_start; wait 200; ";
+		string round = "wait 2800; tap button_game_start; wait 150; tap 320 600; wait 100; screen; wait 100; tap button_Retry; wait 30; " + Ok + "wait 300; tap button_game_start; wait 200; ";
 		string[] s = TitleTests.Screens(Shop + round + round + round + "quit", null, line => {
 			if (line == "wait 2800") armed = true;
 			else if (armed && line == "tap button_game_start") { armed = false; Work.gameTimeup = false; Work.gameTechnicleScore = totals[k++]; Work.gameBonusScore = 0; }
 		});
-		for (int r = 0; r < 3; r++)
-			for (int i = 0; i < 3; i++) Assert.Contains($"dialog_star/star/{i + 1} ({new[] { 190, 320, 450 }[i]}, {(i == 1 ? 728 : 708)}) eff_star_{(i < r ? "on" : "off")}", s[r + 1]);
+		for (int r = 0; r < 3; r++) Stars(s[r + 1], new[] { 0, 2, 3 }[r]);
 	}
 
 	// The gallery: the earned illustration opens and a tap closes it; a locked one only plays
-	// se_bad; with the special guest on (as its check sets it), the arrows and a swipe turn to the
-	// second page; back returns to the title.
+	// se_bad; with the special guest on (its check answered TRUE), the arrows and a swipe turn to
+	// the second page; back returns to the title.
 	[Fact]
 	public void TheGalleryShowsEarnedIllustrationsOverTwoPages()
 	{
 		string save = Saved(0, 0, 0, true);
-		bool bad = false;
+		string[] s = null;
+		bool bad = false, oldCheck = Work.bakatakoCheck;
+		Work.bakatakoCheck = false;
 		try {
-			string[] s = TitleTests.Screens("wait 300; screen; tap button_complete; wait 100; screen; tap button_reward_01; wait 100; screen; tap 320 600; wait 100; "
-				+ "tap button_reward_02; wait 60; screen; tap button_right; wait 100; screen; tap button_left; wait 100; screen; "
-				+ "press 500 600; move 450 600; move 400 600; move 350 600; release; wait 120; screen; tap button_back; wait 100; screen; quit", save,
-				line => { if (line == "tap button_complete") Work.bakabonAppeared = true; if (line == "tap button_right") bad = GameObject.Find("se_#0 se_bad") != null; });
-			Assert.Contains("/menu_title/button_complete/", s[1]);
-			Assert.Contains("button_reward_01/Button/Background (180, 798) btn_reward_01", s[2]);
-			Assert.Contains("button_reward_02/Button/Background (180, 578) btn_reward_lock", s[2]);
-			Assert.Contains("reward_graphics_01/img_illust", s[3]);
-			Assert.DoesNotContain("reward_graphics", s[4]);
-			Assert.True(bad);
-			foreach (int i in new[] { 5, 6, 7 }) Assert.Contains(i == 6 ? "menu_reward_ui/0 (300, 238) reward_page_on" : "menu_reward_ui/1 (340, 238) reward_page_on", s[i]);
-			Assert.Contains("button_reward_21/Button/Background (320, 798) btn_reward_lock", s[7]);
-			Assert.Contains("/menu_title/button_start/", s[8]);
+			Play.WithServer("/kurutako/bakabon_ver_check.php", "TRUE\n", () => s = TitleTests.Screens("wait 300; screen; tap button_complete; wait 100; screen; "
+				+ "tap button_reward_01; wait 100; screen; tap 320 600; wait 100; tap button_reward_02; wait 60; screen; tap button_right; wait 100; screen; "
+				+ "tap button_left; wait 100; screen; press 500 600; move 450 600; move 400 600; move 350 600; release; wait 120; screen; tap button_back; wait 100; screen; quit",
+				save, line => { if (line.StartsWith("tap button_r")) bad = (GameObject.Find("se_#0 se_bad") != null) == (line == "tap button_right"); }));
 		} finally {
+			Work.bakatakoCheck = oldCheck;
 			Work.bakabonAppeared = false;
 		}
+		Assert.Contains("/menu_title/button_complete/", s[1]);
+		Assert.Contains("button_reward_01/Button/Background (180, 798) btn_reward_01", s[2]);
+		Assert.Contains("button_reward_02/Button/Background (180, 578) btn_reward_lock", s[2]);
+		Assert.Contains("reward_graphics_01/img_illust", s[3]);
+		Assert.DoesNotContain("reward_graphics", s[4]);
+		Assert.True(bad);
+		foreach (int i in new[] { 5, 6, 7 }) Assert.Contains(i == 6 ? "menu_reward_ui/0 (300, 238) reward_page_on" : "menu_reward_ui/1 (340, 238) reward_page_on", s[i]);
+		Assert.Contains("button_reward_21/Button/Background (320, 798) btn_reward_lock", s[7]);
+		Assert.Contains("/menu_title/button_start/", s[8]);
 		Directory.Delete(save, true);
 	}
 }
