@@ -1,55 +1,25 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Evlelia;
 using UnityEngine;
 using Xunit;
+using static Play;
 
-// Shop rounds with the first guest page: Cororo at Easy, 90 s, an order of six balls with all four
-// toppings, then one of six with sauce. Cooked on the centre griddle (holes 6..11) and the tray.
+// Shop rounds (Play.ShopRound), cooked on the centre griddle and the tray.
 public class CookTests
 {
-	// To the round; the button_howto taps close the Shop and Recipe pages when they show.
-	const string Round = "wait 300; tap button_start; wait 120; tap button_stage; wait 120; tap button_easy; wait 120; tap button_ok; wait 60;"
-		+ " tap 320 588; wait 600; tap button_howto; wait 200; tap button_game_start; wait 200; tap button_howto; wait 150; tap button_howto; wait 300";
-	const string Oil = "tap button_m_item01_griddle01", Dough = "tap button_m_item01_griddle02", Tako = "tap button_m_item01_griddle03",
-		Pick = "tap button_m_item01_griddle04", Sauce = "tap button_b_item01_griddle01", Mayo = "tap button_b_item01_griddle02",
-		Bonito = "tap button_b_item01_griddle03", Seaweed = "tap button_b_item01_griddle04";
-	// Screen points of the centre view's holes 6..11 and of the tray slots 1..6.
-	static readonly int[][] Holes = { new[] { 200, 798 }, new[] { 200, 578 }, new[] { 200, 358 }, new[] { 440, 798 }, new[] { 440, 578 }, new[] { 440, 358 } };
-	static readonly int[][] Slots = { new[] { 110, 728 }, new[] { 320, 728 }, new[] { 530, 728 }, new[] { 110, 488 }, new[] { 320, 488 }, new[] { 530, 488 } };
-	static readonly int[] All = { 0, 1, 2, 3, 4, 5 };
-
-	static string Taps(int[][] at, params int[] which) => string.Join("; ", which.Select(i => $"tap {at[i][0]} {at[i][1]}; wait 1"));
-	static string Each(Func<int, string> f, params int[] which) => string.Join("; ", which.Select(f));
-	// Quick strokes over a hole spread the oil.
-	static string Oiled(int h) => $"press {Holes[h][0]} {Holes[h][1]}; move {Holes[h][0] + 30} {Holes[h][1]}; move {Holes[h][0]} {Holes[h][1]};"
-		+ $" move {Holes[h][0] + 30} {Holes[h][1]}; move {Holes[h][0]} {Holes[h][1]}; release; wait 1";
-	// The pick dragged up and down beside the ball turns it over (one cook level).
-	static string Roll(int h) => $"press {Holes[h][0] - 40} {Holes[h][1] + 20}; "
-		+ string.Join("; ", Enumerable.Range(0, 8).Select(i => $"move {Holes[h][0] - 40} {Holes[h][1] + (i % 2 == 0 ? 80 : 20)}")) + "; release; wait 1";
-	// Dough and octopus in the holes, then two turns two seconds apart; a third makes them done.
-	static string Cook(bool oil, params int[] h) => (oil ? Oil + "; " + Each(Oiled, h) + "; " : "") + Dough + "; " + Taps(Holes, h) + "; " + Tako + "; "
-		+ Taps(Holes, h) + "; wait 90; " + Pick + "; " + Each(Roll, h) + "; wait 62; " + Each(Roll, h) + "; wait 62";
-	static string Done(params int[] h) => Each(Roll, h) + "; wait 62; " + Taps(Holes, h);
-	static string Top(params string[] tools) => string.Join("; ", tools.Select(t => t + "; " + Taps(Slots, All)));
-	static int Seconds(string screen) => int.Parse(string.Concat(Regex.Matches(screen, @"number_00_m_brown_0/(\d) \S+ \S+ number_m_brown_0_(\d)_m")
-		.OrderByDescending(m => m.Groups[1].Value).Select(m => m.Groups[2].Value)));
+	static int Seconds(string screen) => Number(screen, "number_00_m_brown_0");
 
 	// A save where the guest after Cororo (Oyaji, open from the start) is locked again at Easy.
 	static string OyajiLocked()
 	{
-		string save = global::Play.NewSaveFolder();
-		Play("wait 10", save);
-		Work.gameData.easyStageStates[(int)Guest.Type.Oyaji] = ConstParams.StageState.Lock;
-		Work.Save();
-		return save;
+		return Saved(() => Work.gameData.easyStageStates[(int)Guest.Type.Oyaji] = ConstParams.StageState.Lock);
 	}
 
 	static string[] Play(string commands, string save, Action<string> beforeLine = null)
 	{
-		string[] s = TitleTests.Screens(commands + "; quit", save, beforeLine);
+		string[] s = Screens(commands + "; quit", save, beforeLine);
 		Work.Load();
 		return s;
 	}
@@ -60,9 +30,9 @@ public class CookTests
 	[Fact]
 	public void APlayerCooksTopsAndClearsABall()
 	{
-		string save = global::Play.NewSaveFolder();
+		string save = NewSaveFolder();
 		bool bad = false;
-		string[] s = Play(Round + $"; {Tako}; {Taps(Holes, 1)}; wait 3; screen; {Dough}; {Taps(Holes, 2)}; {Oil}; {Oiled(1)}; screen; "
+		string[] s = Play(ShopRound + $"; {Tako}; {Taps(Holes, 1)}; wait 3; screen; {Dough}; {Taps(Holes, 2)}; {Oil}; {Oiled(1)}; screen; "
 			+ Cook(false, 1) + $"; {Roll(1)}; wait 76; " + Taps(Holes, 1) + "; wait 3; screen;"
 			+ $" tap button_up; wait 30; screen; tap button_t_guide; wait 30; tap button_left; wait 30; {Dough}; tap 440 578; wait 5; screen;"
 			+ $" tap button_right; wait 30; tap button_right; wait 30; {Dough}; tap 200 578; wait 5; screen; tap button_left; wait 30;"
@@ -91,10 +61,10 @@ public class CookTests
 	[Fact]
 	public void EachBallScoresByItsTimeOnTheGriddle()
 	{
-		string save = global::Play.NewSaveFolder();
+		string save = NewSaveFolder();
 		// Done in turn, hole 6 (no oil) first; then all go to the tray: 371, 240, 127, 65, 43 and 5 frames after.
 		int[] gaps = { 120, 105, 56, 12, 30 };
-		string[] s = Play(Round + "; " + Cook(true, All).Replace(Oiled(0) + "; ", "")
+		string[] s = Play(ShopRound + "; " + Cook(true, All).Replace(Oiled(0) + "; ", "")
 			+ "; " + string.Concat(All.Select(h => Roll(h) + (h < 5 ? $"; wait {gaps[h]}; " : "; "))) + Each(h => Taps(Holes, h) + "; screen", All)
 			+ $"; tap button_m_guide; wait 60; tap button_howto; wait 100; {Sauce}; " + Taps(Slots, 0, 1, 2, 3, 4) + "; screen; " + Taps(Slots, 5)
 			+ "; screen; tap button_b_finish; wait 60", save);
@@ -117,9 +87,9 @@ public class CookTests
 	{
 		string save = OyajiLocked();
 		int score = 0;
-		string[] s = Play(Round + "; " + Cook(true, All) + "; " + Done(All) + "; wait 30; tap button_m_guide; wait 60; tap button_howto; wait 100; "
+		string[] s = Play(ShopRound + "; " + Cook(true, All) + "; " + Done(62, All) + "; wait 30; tap button_m_guide; wait 60; tap button_howto; wait 100; "
 			+ Top(Sauce, Mayo, Bonito) + "; screen; tap button_b_finish; wait 30; screen; wait 120; tap button_howto; wait 100; " + Top(Seaweed)
-			+ "; screen; tap button_b_finish; wait 100; " + Cook(false, All) + "; " + Done(All) + "; wait 30; tap button_m_guide; wait 60; "
+			+ "; screen; tap button_b_finish; wait 100; " + Cook(false, All) + "; " + Done(62, All) + "; wait 30; tap button_m_guide; wait 60; "
 			+ Top(Sauce) + "; tap button_b_finish; wait 200; screen; tap button_game_start; wait 300; screen", save,
 			line => { if (line == "tap button_game_start") score = Work.gameTechnicleScore + Work.gameBonusScore; });
 		Assert.Contains("finish_t01", s[1]);
@@ -149,7 +119,7 @@ public class CookTests
 	public void TimeRunningOutLosesTheRound()
 	{
 		string save = OyajiLocked();
-		string[] s = Play(Round + "; wait 2800; screen; tap button_game_start; wait 300; screen", save);
+		string[] s = Play(ShopRound + "; wait 2800; screen; tap button_game_start; wait 300; screen", save);
 		Assert.Contains("button_game_sorry", s[1]);
 		Assert.Contains("guest_101_bad", s[1]);
 		Assert.Contains("/menu_result/", s[2]);
@@ -168,9 +138,9 @@ public class CookTests
 	[Fact]
 	public void TutorialPagesShowTheFirstTimeOnly()
 	{
-		string save = global::Play.NewSaveFolder();
+		string save = NewSaveFolder();
 		string miss = "tap button_m_guide; wait 60; screen; tap button_howto; wait 100; tap button_b_finish; wait 30; screen; wait 120; screen; tap button_howto; wait 100";
-		string[] s = Play(Round.Replace("wait 600;", "wait 600; screen;").Replace("wait 200; tap button_howto; wait 150;", "wait 200; screen; tap button_howto; wait 150; screen;")
+		string[] s = Play(ShopRound.Replace("wait 600;", "wait 600; screen;").Replace("wait 200; tap button_howto; wait 150;", "wait 200; screen; tap button_howto; wait 150; screen;")
 			+ "; " + miss, save);
 		string[] pages = { "stage_00", "stage_01", "stage_02", "stage_03", "", "make_07" };
 		for (int i = 0; i < 6; i++)
@@ -180,7 +150,7 @@ public class CookTests
 			}
 		Assert.Contains("gm_balloon_txt_1", s[5]);
 		Assert.Equal(15, Work.systemData.tutorialFlags);
-		string again = string.Concat(Play(Round + "; " + miss, save));
+		string again = string.Concat(Play(ShopRound + "; " + miss, save));
 		Assert.DoesNotContain("img_tutorial", again);
 		Assert.Contains("gm_balloon_txt_1", again);
 		Directory.Delete(save, true);
@@ -190,7 +160,7 @@ public class CookTests
 	[Fact]
 	public void TutorialFlagsAreKeptOnlyWhenSaved()
 	{
-		string save = global::Play.NewSaveFolder();
+		string save = NewSaveFolder();
 		Play("wait 10", save);
 		TutorialManager t = Work.tutorialManager;
 		t.SetView(TutorialManager.Type.Topping, true);
@@ -210,8 +180,8 @@ public class CookTests
 	[Fact]
 	public void PauseHoldsTheRoundAndOffersItsChoices()
 	{
-		string save = global::Play.NewSaveFolder();
-		string[] s = Play(Round + "; screen; tap button_pause; wait 300; screen; tap button_continue; wait 60; screen; tap button_pause; wait 60;"
+		string save = NewSaveFolder();
+		string[] s = Play(ShopRound + "; screen; tap button_pause; wait 300; screen; tap button_continue; wait 60; screen; tap button_pause; wait 60;"
 			+ " tap button_sound; wait 60; screen; tap button_back; wait 60; tap button_howto; wait 100; screen; tap button_back; wait 100; screen;"
 			+ " tap button_retry; wait 60; screen; tap button_yes; wait 400; screen; tap button_pause; wait 60; tap button_menu; wait 60; screen;"
 			+ " tap button_yes; wait 300; screen", save);

@@ -1,23 +1,18 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Evlelia;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // The result screen, sharing, rewards and the reward gallery, played through the start.
 public class ResultTests
 {
-	// Cororo at Easy (90 s: six balls with all toppings, then six with sauce), the first-time
-	// pages closed with OK; TimeUp lets the clock run out and takes the guest's "sorry".
-	const string Shop = "wait 300; tap button_start; wait 120; tap button_stage; wait 120; tap button_easy; wait 120; tap button_ok; wait 60; tap 320 588;"
-		+ " wait 600; tap button_howto; wait 200; tap button_game_start; wait 200; tap button_howto; wait 150; tap button_howto; wait 300; ";
+	// Play.ShopRound: Cororo at Easy, the first-time pages closed with OK; TimeUp lets the clock run
+	// out and takes the guest's "sorry".
+	const string Shop = ShopRound + "; ";
 	const string TimeUp = "wait 2800; tap button_game_start; wait 400; ", Ok = "tap button_ok; wait 60; ";
-
-	// The value a number block shows (its digit sprites, ones first).
-	static int Number(string screen, string block) => int.Parse(string.Concat(Regex.Matches(screen, block + @"/(\d) \S+ \S+ number_\w+_(\d)_m")
-		.OrderByDescending(m => m.Groups[1].Value).Select(m => m.Groups[2].Value)));
 
 	// The star dialog shows n stars on and its telop for n.
 	static void Stars(string screen, int n)
@@ -30,27 +25,26 @@ public class ResultTests
 	// Easy illustration earned or not.
 	static string Saved(int cororo, int oyaji, int others, bool reward = false)
 	{
-		string save = Play.NewSaveFolder();
-		Environment.SetEnvironmentVariable("TAKOYAKI_DATA", save);
-		Work.Load();
-		for (int g = 1; g < 14; g++) Work.gameData.SetStageRank(g == 1 ? cororo : g == 2 ? oyaji : others, (Guest.Type)g, ConstParams.GameLevel.Easy);
-		Work.systemData.rewardViews[0] = reward;
-		Work.systemData.updated = true;
-		Work.Save();
-		return save;
+		return Play.Saved(() => {
+			for (int g = 1; g < 14; g++) Work.gameData.SetStageRank(g == 1 ? cororo : g == 2 ? oyaji : others, (Guest.Type)g, ConstParams.GameLevel.Easy);
+			Work.systemData.rewardViews[0] = reward;
+			Work.systemData.updated = true;
+		});
 	}
 
 	// Both orders served: the result counts up (a tap jumps to the final numbers), the new best
 	// shows, Yes posts the screenshot and the text with guest, level and score; the stars are the
 	// GuestParams thresholds met; Next (after the note on Cororo's illustration, and no interstitial
-	// once posted) plays Oyaji.
+	// once posted) plays Oyaji. The second tray waits 10 s, so the time bonus keeps the total under
+	// three stars.
 	[Fact]
 	public void AShopResultCountsUpSharesTheNewBestAndShowsTheStars()
 	{
-		string save = Play.NewSaveFolder();
+		string save = NewSaveFolder();
 		int score = 0, technique = 0;
-		string[] s = TitleTests.Screens(Shop + ModeTests.Cook(6) + ModeTests.Top("1234", "wait 60; tap button_m_guide; wait 60; tap button_howto; wait 100; ")
-			+ "tap button_b_finish; wait 100; " + ModeTests.Cook(6) + ModeTests.Top("1") + "tap button_b_finish; wait 200; tap button_game_start; wait 160; screen; "
+		string[] s = Screens(Shop + ModeTests.SixCooked + "wait 60; tap button_m_guide; wait 60; tap button_howto; wait 100; "
+			+ Top(Sauce, Mayo, Bonito, Seaweed) + "; wait 30; tap button_b_finish; wait 100; " + ModeTests.SixCooked + ModeTests.ToTray + Top(Sauce) + "; wait 330; "
+			+ "tap button_b_finish; wait 200; tap button_game_start; wait 160; screen; "
 			+ "tap 320 600; wait 2; screen; wait 200; screen; tap button_yes; wait 120; screen; wait 150; screen; tap button_Next; wait 60; screen; " + Ok + "wait 600; quit",
 			save, line => { if (line == "tap button_game_start") { technique = Work.gameTechnicleScore; score = technique + Work.gameBonusScore; } });
 		Assert.Contains("/menu_result/", s[1]);
@@ -78,8 +72,8 @@ public class ResultTests
 	[Fact]
 	public void AScoreAttackResultSharesTheCountAndRetries()
 	{
-		string save = Play.NewSaveFolder();
-		string[] s = TitleTests.Screens(ModeTests.ScoreAttack + "wait 300; " + ModeTests.Cook(6) + ModeTests.Top("1234") + "tap button_b_finish; wait 3000; screen; "
+		string save = NewSaveFolder();
+		string[] s = Screens(ModeTests.ScoreAttack + "wait 300; " + ModeTests.SixCooked + ModeTests.ToTray + Top(Sauce, Mayo, Bonito, Seaweed) + "; wait 30; tap button_b_finish; wait 3000; screen; "
 			+ "tap button_yes; wait 200; screen; tap button_Retry; wait 400; screen; wait 3800; screen; tap button_Select; wait 300; screen; quit", save);
 		Assert.Contains("menu_result_sa/number_00_l_red_0/0 (450, 918) number_l_red_0_6_m", s[1]);
 		Assert.Contains("text_00 (320, 628) dialog_text07", s[1]);
@@ -101,7 +95,7 @@ public class ResultTests
 	public void RewardsAreEarnedShownAndSaved()
 	{
 		string save = Saved(3, 2, 2);
-		string[] s = TitleTests.Screens(Shop + TimeUp + "tap button_Select; wait 200; screen; " + Ok + "screen; " + Ok + "tap 320 600; wait 100; screen; "
+		string[] s = Screens(Shop + TimeUp + "tap button_Select; wait 200; screen; " + Ok + "screen; " + Ok + "tap 320 600; wait 100; screen; "
 			+ Ok + "tap 320 600; wait 200; screen; quit", save);
 		Assert.Contains("reward_graphics_01/img_illust (320, 568) reward_graphics_01", s[1]);
 		Assert.Contains("text_00 (320, 628) dialog_text12", s[1]);
@@ -111,7 +105,7 @@ public class ResultTests
 		Assert.Contains("/menu_next_bg/", s[4]);
 		Work.Load();
 		Assert.True(Work.systemData.rewardViews[0] && Work.systemData.cororoRewardViews[0]);
-		Assert.Contains("/menu_title/button_complete/", TitleTests.Screens("wait 300; screen; quit", save)[1]);
+		Assert.Contains("/menu_title/button_complete/", Screens("wait 300; screen; quit", save)[1]);
 		Directory.Delete(save, true);
 	}
 
@@ -124,7 +118,7 @@ public class ResultTests
 		string save = Saved(2, 0, 3);
 		Work.gameData.easyStageStates[2] = ConstParams.StageState.Lock;
 		Work.Save();
-		string[] s = TitleTests.Screens(Shop + "wait 2800; tap button_game_start; wait 240; screen; wait 90; screen; tap button_Select; wait 60; screen; " + Ok + "wait 300; screen; quit", save);
+		string[] s = Screens(Shop + "wait 2800; tap button_game_start; wait 240; screen; wait 90; screen; tap button_Select; wait 60; screen; " + Ok + "wait 300; screen; quit", save);
 		Stars(s[1], 0);
 		Assert.Contains("/menu_result/button_Retry/", s[2]);
 		Assert.DoesNotContain("button_Next", s[2]);
@@ -145,7 +139,7 @@ public class ResultTests
 		int k = 0;
 		bool armed = false;
 		string round = "wait 2800; tap button_game_start; wait 150; tap 320 600; wait 100; screen; wait 100; tap button_Retry; wait 30; " + Ok + "wait 300; tap button_game_start; wait 200; ";
-		string[] s = TitleTests.Screens(Shop + round + round + round + "quit", null, line => {
+		string[] s = Screens(Shop + round + round + round + "quit", null, line => {
 			if (line == "wait 2800") armed = true;
 			else if (armed && line == "tap button_game_start") { armed = false; Work.gameTimeup = false; Work.gameTechnicleScore = totals[k++]; Work.gameBonusScore = 0; }
 		});
@@ -160,17 +154,11 @@ public class ResultTests
 	{
 		string save = Saved(0, 0, 0, true);
 		string[] s = null;
-		bool bad = false, oldCheck = Work.bakatakoCheck;
-		Work.bakatakoCheck = false;
-		try {
-			Play.WithServer("/kurutako/bakabon_ver_check.php", "TRUE\n", () => s = TitleTests.Screens("wait 300; screen; tap button_complete; wait 100; screen; "
-				+ "tap button_reward_01; wait 100; screen; tap 320 600; wait 100; tap button_reward_02; wait 60; screen; tap button_right; wait 100; screen; "
-				+ "tap button_left; wait 100; screen; press 500 600; move 450 600; move 400 600; move 350 600; release; wait 120; screen; tap button_back; wait 100; screen; quit",
-				save, line => { if (line.StartsWith("tap button_r")) bad = (GameObject.Find("se_#0 se_bad") != null) == (line == "tap button_right"); }));
-		} finally {
-			Work.bakatakoCheck = oldCheck;
-			Work.bakabonAppeared = false;
-		}
+		bool bad = false;
+		WithCheckServer("TRUE\n", () => s = Screens("wait 300; screen; tap button_complete; wait 100; screen; "
+			+ "tap button_reward_01; wait 100; screen; tap 320 600; wait 100; tap button_reward_02; wait 60; screen; tap button_right; wait 100; screen; "
+			+ "tap button_left; wait 100; screen; press 500 600; move 450 600; move 400 600; move 350 600; release; wait 120; screen; tap button_back; wait 100; screen; quit",
+			save, line => { if (line.StartsWith("tap button_r")) bad = (GameObject.Find("se_#0 se_bad") != null) == (line == "tap button_right"); }));
 		Assert.Contains("/menu_title/button_complete/", s[1]);
 		Assert.Contains("button_reward_01/Button/Background (180, 798) btn_reward_01", s[2]);
 		Assert.Contains("button_reward_02/Button/Background (180, 578) btn_reward_lock", s[2]);

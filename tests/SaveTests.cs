@@ -34,7 +34,7 @@ public class SaveTests
 	[Fact]
 	public void SaveDataIsWrittenReadBackAndRecovered()
 	{
-		string root = Path.Combine(Path.GetTempPath(), "takoyaki-test-" + Guid.NewGuid().ToString("N"));
+		string root = Play.NewSaveFolder();
 		Environment.SetEnvironmentVariable("TAKOYAKI_DATA", root);
 		try {
 			Work.Load();

@@ -13,13 +13,12 @@ public class SelectTests
 	[Fact]
 	public void AGuestTapStartsAShopRound()
 	{
-		string save = Play.NewSaveFolder();
-		Play.Run("wait 10; quit", save);
-		Work.gameData.normalStageScores[2] = 4321;
-		Work.gameData.normalStageRanks[2] = 2;
-		Work.Save();
+		string save = Play.Saved(() => {
+			Work.gameData.normalStageScores[2] = 4321;
+			Work.gameData.normalStageRanks[2] = 2;
+		});
 		Work.guestType = Guest.Type.Unset;
-		string[] s = TitleTests.Screens(Start + "tap button_stage; wait 60; tap button_normal; wait 100; tap button_ok; wait 60;"
+		string[] s = Play.Screens(Start + "tap button_stage; wait 60; tap button_normal; wait 100; tap button_ok; wait 60;"
 			+ " press 500 588; move 450 588; move 350 588; move 250 588; release; wait 100; screen; tap button_customize_02; wait 120; screen; quit", save);
 		Assert.Contains("/img_mode (320, 968) stg_difficulty_normal", s[1]);
 		Assert.Contains("/img_guest_page/1 (150, 238) stg_page_on", s[1]);
@@ -50,7 +49,7 @@ public class SelectTests
 	[Fact]
 	public void MenuGoesBackAndTitleLeaves()
 	{
-		string[] s = TitleTests.Screens(EasyList + "tap button_menu; wait 100; screen; tap button_menu; wait 100; screen; tap button_title; wait 120; screen; quit");
+		string[] s = Play.Screens(EasyList + "tap button_menu; wait 100; screen; tap button_menu; wait 100; screen; tap button_title; wait 120; screen; quit");
 		Assert.Contains("/button_lv/button_easy/", s[1]);
 		Assert.DoesNotContain("button_customize", s[1]);
 		Assert.Contains("/button_next_mode/button_stage/", s[2]);
@@ -62,7 +61,7 @@ public class SelectTests
 	public void ALockedGuestIsRefused()
 	{
 		Work.guestType = Guest.Type.Unset;
-		string[] s = TitleTests.Screens(EasyList + "tap 184 238; wait 60; tap button_customize_03; wait 120; screen; quit");
+		string[] s = Play.Screens(EasyList + "tap 184 238; wait 60; tap button_customize_03; wait 120; screen; quit");
 		Assert.Contains("/button_customize_03/Button/Background (320, 588) next_guest_lock", s[1]);
 		Assert.NotNull(GameObject.Find("se_#0 se_bad"));
 		Assert.Equal(Guest.Type.Unset, Work.guestType);
@@ -73,7 +72,7 @@ public class SelectTests
 	public void ASlideOfTenPixelsIsNoTap()
 	{
 		Work.guestType = Guest.Type.Unset;
-		string[] s = TitleTests.Screens(EasyList + "press 320 588; move 330 588; release; wait 100; screen;"
+		string[] s = Play.Screens(EasyList + "press 320 588; move 330 588; release; wait 100; screen;"
 			+ " press 320 588; move 329 588; release; wait 120; screen; quit");
 		Assert.Contains("/button_customize_01/Button/Background (320, 588) next_guest_101", s[1]);
 		Assert.Contains("/menu_play_game/", s[2]);
@@ -86,7 +85,7 @@ public class SelectTests
 	public void TheManualOpensTurnsPagesAndCloses()
 	{
 		string save = Play.NewSaveFolder();
-		string[] s = TitleTests.Screens(Start + "tap button_ScoreAttack; wait 60; tap button_howto; wait 120; screen; tap button_make; wait 100;"
+		string[] s = Play.Screens(Start + "tap button_ScoreAttack; wait 60; tap button_howto; wait 120; screen; tap button_make; wait 100;"
 			+ " tap button_next; wait 60; screen; tap button_prev; wait 60; screen; tap button_contents; wait 100; tap button_menu; wait 100; screen; quit", save);
 		foreach (string button in new[] { "button_make", "button_stage", "button_attack", "button_endress" })
 			Assert.Contains("/menu_tutorial/" + button + "/", s[1]);
@@ -96,7 +95,6 @@ public class SelectTests
 		Assert.DoesNotContain("button_prev", s[3]);
 		Assert.Contains("/button_timelimit/button_time_a/", s[4]);
 		Assert.Contains("unlockAchievement " + AchievementManager.GetAchievementID(ConstParams.Achievement.ReadHowto), s[0]);
-		System.Environment.SetEnvironmentVariable("TAKOYAKI_DATA", save);
 		Work.gameData.howtoRead = false;
 		Work.Load();
 		Assert.True(Work.gameData.howtoRead);
@@ -106,7 +104,7 @@ public class SelectTests
 	[Fact]
 	public void SwipesStayWithinTheManual()
 	{
-		string[] s = TitleTests.Screens(Start + "tap button_howto; wait 120; tap button_endress; wait 100;"
+		string[] s = Play.Screens(Start + "tap button_howto; wait 120; tap button_endress; wait 100;"
 			+ " press 500 628; move 400 628; move 300 628; release; wait 80; screen; press 100 628; move 200 628; move 300 628; release; wait 80; screen; quit");
 		for (int i = 1; i <= 2; i++) {
 			Assert.Contains("img_tutorial_endress_00/Background (320, 628)", s[i]);

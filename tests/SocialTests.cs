@@ -9,7 +9,7 @@ public class SocialTests
 	[Fact]
 	public void TheSocialHubSignsInAndOutAndOpensServicesAndPages()
 	{
-		string[] s = TitleTests.Screens("wait 300; tap button_sns; wait 60; tap button_google_play_games; wait 20; screen; tap button_achievements_android; wait 10;"
+		string[] s = Play.Screens("wait 300; tap button_sns; wait 60; tap button_google_play_games; wait 20; screen; tap button_achievements_android; wait 10;"
 			+ " tap button_m_google_plus; wait 20; screen; tap button_achievements_android; wait 20; tap button_leaderboards_android; wait 20; tap button_facebook; wait 40; screen;"
 			+ " tap button_yes; wait 30; tap button_twitter; wait 40; tap button_yes; wait 30; tap button_back; wait 100; screen; quit");
 		Assert.Contains("NendAdIcon.Show", s[0]);
@@ -41,7 +41,7 @@ public class SocialTests
 		Action<string> succeeded = null;
 		bool keyWhileWaiting = true;
 		try {
-			string[] s = TitleTests.Screens("wait 300; tap button_sns; wait 60; tap button_google_play_games; wait 20; tap button_m_google_plus; wait 2; wait 30; screen; quit", null, line => {
+			string[] s = Play.Screens("wait 300; tap button_sns; wait 60; tap button_google_play_games; wait 20; tap button_m_google_plus; wait 2; wait 30; screen; quit", null, line => {
 				if (line == "tap button_m_google_plus") {
 					succeeded = GPGManager.authenticationSucceededEvent;
 					GPGManager.authenticationSucceededEvent = id => PlayGameServices.signOut();
@@ -75,14 +75,14 @@ public class SocialTests
 	[Fact]
 	public void EachLevelAndTimeShowsItsLeaderboard()
 	{
-		string shown = TitleTests.Screens("wait 300; tap button_start; wait 100; tap button_stage; wait 60; tap button_easy_leaderboards_android; wait 10;"
+		string shown = Play.Screens("wait 300; tap button_start; wait 100; tap button_stage; wait 60; tap button_easy_leaderboards_android; wait 10;"
 			+ " tap button_normal_leaderboards_android; wait 10; tap button_hard_leaderboards_android; wait 10; tap button_menu; wait 60; tap button_ScoreAttack; wait 60;"
 			+ " tap button_time_a_leaderboards_android; wait 10; tap button_time_b_leaderboards_android; wait 10; tap button_time_c_leaderboards_android; wait 10; quit")[0];
 		AssertShownInOrder(Work.shopLeaderboardIDs, shown);
 		AssertShownInOrder(Work.timeAttackLeaderboardIDs, shown.Substring(shown.IndexOf("> tap button_menu")));
 		Assert.Equal("CgkIkrXhv6kOEAIQLQ", Work.timeAttackLeaderboardIDs[2]);
 
-		string[] s = TitleTests.Screens("wait 300; tap button_sns; wait 60; tap button_google_play_games; wait 20; tap button_back; wait 150; tap button_start; wait 100;"
+		string[] s = Play.Screens("wait 300; tap button_sns; wait 60; tap button_google_play_games; wait 20; tap button_back; wait 150; tap button_start; wait 100;"
 			+ " tap button_stage; wait 60; screen; tap button_easy_leaderboards_android; wait 10; tap button_hard_leaderboards_android; wait 10; quit");
 		Assert.Contains("button_easy_leaderboards_android/Button/Background (550, 808) btn_mode_leaderboard_google_disabled", s[1]);
 		Assert.Contains("button_hard_leaderboards_android/Button/Background (550, 468) btn_mode_leaderboard_google_disabled", s[1]);

@@ -3,23 +3,10 @@ using System.IO;
 using Evlelia;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class TitleTests
 {
-	// Plays with each command echoed as "> command"; part i (from 1) holds what the i-th "screen"
-	// printed and the log up to the next one.
-	// A save folder made here is removed after.
-	public static string[] Screens(string commands, string save = null, Action<string> beforeLine = null)
-	{
-		string folder = save ?? Play.NewSaveFolder();
-		try {
-			return Play.Run(commands, folder, line => { Console.WriteLine("> " + line); if (beforeLine != null) beforeLine(line); })
-				.Split("> screen\n");
-		} finally {
-			if (save == null && Directory.Exists(folder)) Directory.Delete(folder, true);
-		}
-	}
-
 	[Fact]
 	public void StartFadesToTheModeSelectAndShowsTheIconAd()
 	{
@@ -48,7 +35,7 @@ public class TitleTests
 	[Fact]
 	public void TheSoundVolumeIsSetBySliderAndSavedOnClose()
 	{
-		string save = Play.NewSaveFolder();
+		string save = NewSaveFolder();
 		float live = -1, saved = -1;
 		string[] s = Screens("wait 300; tap button_sound; wait 40; press 520 588; move 320 588; release; screen; tap button_back; wait 40; screen; quit", save,
 			line => { if (line == "release") { live = SystemWork.soundPlayer.GetMasterVolume(); saved = Work.systemData.soundVolume; } });
@@ -57,7 +44,6 @@ public class TitleTests
 		Assert.Contains("/slider_bgm/Slider/Thumb (320, 588)", s[1]);
 		Assert.Contains("/menu_title/button_sound/Button/Background (95, 78) btn_sq_sound_2", s[2]);
 		Assert.DoesNotContain("dialog_setting_sound", s[2]);
-		Environment.SetEnvironmentVariable("TAKOYAKI_DATA", save);
 		Work.Load();
 		Assert.Equal(0.5f, Work.systemData.soundVolume, 3);
 		Directory.Delete(save, true);
@@ -66,7 +52,7 @@ public class TitleTests
 	[Fact]
 	public void ClosingTheSoundDialogUnchangedWritesNothing()
 	{
-		string save = Play.NewSaveFolder(), file = Path.Combine(save, "Documents", FileManager.SYSTEM_DATA_FILE_NAME);
+		string save = NewSaveFolder(), file = Path.Combine(save, "Documents", FileManager.SYSTEM_DATA_FILE_NAME);
 		DateTime before = DateTime.MinValue;
 		string[] s = Screens("wait 300; tap button_sound; wait 40; tap button_back; wait 40; screen; quit", save,
 			line => { if (line == "tap button_sound") before = File.GetLastWriteTimeUtc(file); });
@@ -126,30 +112,14 @@ public class TitleTests
 		Assert.DoesNotContain("dialog_text08", s[1]);
 	}
 
-	// Plays as a fresh start (the check is made once a process) with a server that answers the
-	// check with body (see Play.WithServer). Gives how often the check was asked.
-	static int PlayWithCheckServer(string body, string commands, out string[] shown)
-	{
-		bool oldCheck = Work.bakatakoCheck, oldOn = Work.bakabonAppeared;
-		Work.bakatakoCheck = false;
-		string[] s = null;
-		try {
-			return Play.WithServer("/kurutako/bakabon_ver_check.php", body, () => s = Screens(commands));
-		} finally {
-			shown = s;
-			Work.bakatakoCheck = oldCheck;
-			Work.bakabonAppeared = oldOn;
-		}
-	}
-
 	// "TRUE\n": the title's guide blinks, mode select shows its guide and the guest list holds the
 	// special guest (guest 201, page dot 13); coming back to the title does not ask again.
 	[Fact]
 	public void TheSpecialGuestSwitchTurnsTheEventOn()
 	{
-		string[] s;
-		Assert.Equal(1, PlayWithCheckServer("TRUE\n", "wait 300; screen; wait 10; screen; wait 10; screen; tap button_sns; wait 60; tap button_back; wait 200;"
-			+ " tap button_start; wait 100; screen; tap button_stage; wait 60; tap button_easy; wait 100; screen; quit", out s));
+		string[] s = null;
+		Assert.Equal(1, WithCheckServer("TRUE\n", () => s = Screens("wait 300; screen; wait 10; screen; wait 10; screen; tap button_sns; wait 60; tap button_back; wait 200;"
+			+ " tap button_start; wait 100; screen; tap button_stage; wait 60; tap button_easy; wait 100; screen; quit")));
 		Assert.Contains("/menu_title/guide_special ", s[1] + s[2] + s[3]);
 		Assert.Contains("/button_next_mode/guide_special ", s[4]);
 		Assert.Contains("/img_guest_page/13 ", s[5]);
@@ -161,8 +131,8 @@ public class TitleTests
 	public void TheSwitchNeedsTheExactBody()
 	{
 		foreach (string body in new[] { "TRUE", "true\n", "TRUE\n\n", null }) {
-			string[] s;
-			Assert.Equal(body == null ? 0 : 1, PlayWithCheckServer(body, "wait 300; screen; wait 10; screen; wait 10; screen; quit", out s));
+			string[] s = null;
+			Assert.Equal(body == null ? 0 : 1, WithCheckServer(body, () => s = Screens("wait 300; screen; wait 10; screen; wait 10; screen; quit")));
 			Assert.DoesNotContain("guide_special", s[1] + s[2] + s[3]);
 			Assert.Contains("/menu_title/button_start/", s[3]);
 		}

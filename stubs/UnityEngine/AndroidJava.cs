@@ -17,12 +17,6 @@ namespace UnityEngine
 		public void Call(string methodName, params object[] args) { Print(methodName, args); }
 		public void CallStatic(string methodName, params object[] args) { Print("static " + methodName, args); }
 
-		public T GetStatic<T>(string fieldName)
-		{
-			Print("get " + fieldName, new object[0]);
-			return default(T);
-		}
-
 		void Print(string what, object[] args)
 		{
 			Console.WriteLine("AndroidJava " + f_className + " " + what + "(" + string.Join(", ", args) + ")");
