@@ -177,7 +177,7 @@ namespace Evlelia {
 			// faded out, so it never shows over a hidden screen.
 			if( Input.GetKey(KeyCode.Escape) && Work.backKeyEnabled &&
 				!Work.wipe.IsPlaying() &&Work.wipe.GetPlayType() != Wipe.Type.WhiteFadeOut && Work.wipe.GetPlayType() != Wipe.Type.BlackFadeOut && 
-				Work.wipe.GetPlayType() != Wipe.Type.CustomColorFadeOut && Work.wipe.GetPlayType() != Wipe.Type.Unset && 
+				Work.wipe.GetPlayType() != Wipe.Type.CustomColorFadeOut && Work.wipe.GetPlayType() != Wipe.Type.WhiteBlank && 
 				Work.wipe.GetPlayType() != Wipe.Type.BlackBlank && Work.wipe.GetPlayType() != Wipe.Type.CustomColorBlank )
 			{
 				SetPhase((int)Phase.ExitConfirm);

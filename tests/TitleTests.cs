@@ -100,16 +100,17 @@ public class TitleTests
 		Assert.True(Engine.quitRequested);
 	}
 
-	// No exit question while a wipe runs (the start's fade-out) or the wipe is blank (the social menu).
+	// No exit question while a wipe runs (the start's fade-out); once a screen shows (the social
+	// menu) back asks it.
 	[Fact]
-	public void TheBackKeyIsRefusedDuringAWipeOrABlank()
+	public void TheBackKeyIsRefusedDuringAWipeAndAsksOnAShownScreen()
 	{
 		string[] s = Screens("wait 300; tap button_start; wait 5; back; wait 100; screen; quit");
 		Assert.Contains("/button_next_mode/button_stage/", s[1]);
 		Assert.DoesNotContain("dialog_text08", s[0] + s[1]);
 		s = Screens("wait 300; tap button_sns; wait 60; back; wait 20; screen; quit");
 		Assert.Contains("/menu_sns/", s[1]);
-		Assert.DoesNotContain("dialog_text08", s[1]);
+		Assert.Contains("dialog_text08", s[1]);
 	}
 
 	// "TRUE\n": the title's guide blinks, mode select shows its guide and the guest list holds the
