@@ -265,8 +265,8 @@ namespace Evlelia
 		/// <param name="animationName">Animation name.</param>
 		public bool PlayAnimation(string animationName, bool restart = false)
 		{
-			// A null name clears the current animation but keeps the instantiated object; true is
-			// returned only on this path.
+			// A null name clears the current animation but keeps the instantiated object and
+			// returns true.
 			if(animationName == null) {
 				if(f_animation != null) {
 					f_animation.Animation = null;
@@ -321,12 +321,12 @@ namespace Evlelia
 				if(restart) {
 					SetCurrentFrame(0.0f);
 				}
+				return true;
 			}
 			else {
 				Debug.LogWarning("Warning don't load prefab name:" + animationName);
 			}
-			// A successful load also returns false; callers cannot use the result to tell success
-			// from a missing prefab.
+			// A missing prefab returns false.
 			return false;
 		}
 
@@ -343,8 +343,8 @@ namespace Evlelia
 					return true;
 				}
 				GameObject animation = pdb.GetAnimation(animationName);
-				SsSprite otherSprite = animation.GetComponent("SsSprite") as SsSprite;
-				SsAnimation anim = otherSprite.Animation;
+				SsSprite otherSprite = animation != null ? animation.GetComponent("SsSprite") as SsSprite : null;
+				SsAnimation anim = otherSprite != null ? otherSprite.Animation : null;
 				if(anim != null) {
 					// Swapping in place needs the same part count; otherwise the whole object is
 					// rebuilt through PlayAnimation.
@@ -697,6 +697,9 @@ namespace Evlelia
 		
 		public override bool IsVisible()
 		{
+			if(f_animation != null && f_animation.renderer != null) {
+				return f_animation.renderer.enabled;
+			}
 			return renderer.enabled;
 		}
 		
