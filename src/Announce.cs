@@ -241,9 +241,9 @@ namespace Evlelia
         //吹き出しが開き切ってる？
         public bool IsOpened()
         {
-            // This phase is never set by the code shown here, so this returns true only if
-            // something else sets it.
-            return GetPhase() == (int)Phase.MenuSelect;
+            // The open animation completes at frame 10 of MenuOpen, when the text becomes visible;
+            // MenuSelect also counts as opened.
+            return GetPhase() == (int)Phase.MenuSelect || (GetPhase() == (int)Phase.MenuOpen && GetPhaseTime() >= 10);
         }
 
         //吹き出しを閉じる
