@@ -56,10 +56,12 @@ namespace Evlelia {
 				}
 				if(f_buttonStatus == ButtonStatus.Canceled) {
 					f_buttonStatus = ButtonStatus.Normal;
+					UpdateStatusImage();
 					OnButtonNormal();
 					return;
 				}
 				f_buttonStatus = ButtonStatus.Canceled;
+				UpdateStatusImage();
 				OnButtonCanceled();
 				return;
 			}
