@@ -15,6 +15,9 @@ namespace Evlelia {
 
 			if(captureObject == null) {
 				captureObject = camera.gameObject.AddComponent<CaptureObject>();
+			} else {
+				captureObject.f_captureCount = 0;
+				captureObject.enabled = true;
 			}
 			Debug.Log("========== START ===========");
 
