@@ -159,6 +159,7 @@ public class EffectManager : Task
   //エフェクトヒット判定
   public bool HitEffect( Effect.Type effectType , Vector3 position )
   {
+    RemoveEmpty();
     //エフェクトがなければ何もしない
     for( int i = 0; i < f_effects.Length; i ++ ) {
       if( ( f_effects[i] != null )&&( f_effects[i].GetType() == effectType ) ) {
