@@ -114,10 +114,9 @@ namespace Evlelia
         /// <returns>The current player name.</returns>
         public string GetPlayerName()
         {
-            // Any failure to get the local player, such as a null result when no one is signed in,
-            // is not handled here.
+            // A null local player, as when no one is signed in, gives an empty name.
             GPGPlayer player = PlayGameServices.getLocalPlayerInfo();
-            return player.name;
+            return (player != null) ? player.name : string.Empty;
         }
 
         //-------------------------------------------------------------
