@@ -75,7 +75,7 @@ public class InformationObject : Task
 		float pb = bottom * w;
 
 		plugin.Call("SetMargins",
-			left/2, top/2,right/2, bottom/2
+			(int)pl, (int)pt, (int)pr, (int)pb
 			);
 	}
 

@@ -25,7 +25,7 @@ public class NewsTests
 		string save = Play.NewSaveFolder(), shown;
 		string list = "//" + Today + " " + Today + " hidden:" + Today + " " + Today + " todaypage:";
 		Assert.Equal(1, PlayThroughProxy(list, "wait 300; tap button_info_close; wait 60; screen; quit", save, out shown));
-		foreach (string call in new[] { "Init(WebView)", "SetMargins(", "LoadURL(http://info-server.example/kurutako_info/todaypage/index.html)", "SetVisibility(False)" })
+		foreach (string call in new[] { "Init(WebView)", "SetMargins(50, 208, 50, 208)", "LoadURL(http://info-server.example/kurutako_info/todaypage/index.html)", "SetVisibility(False)" })
 			Assert.Contains("WebViewPlugin " + call, shown);
 		Assert.Contains("/menu_title/button_start/", shown);
 
