@@ -413,6 +413,14 @@ namespace Evlelia
                     // 現在の数値で更新.
                     SetNumberVolume( gameObjectChild.name, 0);
                 }
+				UILabel uiLabel = gameObjectChild.GetComponent<UILabel>();
+				if( uiLabel != null)
+				{
+					TextInfo textInfo = new TextInfo();
+					textInfo.uiLabel = uiLabel;
+					textInfo.textObject = gameObjectChild;
+					f_textInfos.Add( textInfo);
+				}
 				// Registration comes before recursion, so f_objectList is in depth-first pre-order
 				// with each parent ahead of its children.
 				AddObjectList( gameObjectChild);
@@ -1717,8 +1725,10 @@ Debug.Log( "PauseButtonAll:" + paused);
 			ScrollInfo scrollInfo = new ScrollInfo();
 			scrollInfo.scrollObject = gameObject;
 			// The UIDraggablePanel must sit on the scroll_ object itself. Without it the entry is
-			// kept, but every scroll call passes over it.
+			// kept, but every drag call passes over it.
 			scrollInfo.uiDraggablePanel = gameObject.GetComponent<UIDraggablePanel>() as UIDraggablePanel;
+			scrollInfo.uiPanel = gameObject.GetComponent<UIPanel>() as UIPanel;
+			scrollInfo.uiScrollListenerList = new List<UIScrollListener>( gameObject.GetComponentsInChildren<UIScrollListener>( true));
 			if( scrollInfo.uiDraggablePanel != null)
 			{
 				scrollInfo.actived = scrollInfo.uiDraggablePanel.enabled;

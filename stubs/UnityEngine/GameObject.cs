@@ -95,17 +95,18 @@ namespace UnityEngine
 			foreach (Component c in components) if (c is T t) list.Add(t);
 			return list.ToArray();
 		}
-		public T[] GetComponentsInChildren<T>() where T : Component
+		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
 		{
 			var list = new List<T>();
-			Collect(this, list);
+			Collect(this, list, includeInactive);
 			return list.ToArray();
 		}
-		static void Collect<T>(GameObject go, List<T> list) where T : Component
+		static void Collect<T>(GameObject go, List<T> list, bool includeInactive) where T : Component
 		{
-			if (!go.activeInHierarchy) return;
+			if (!includeInactive && !go.activeInHierarchy) return;
 			foreach (Component c in go.components) if (c is T t) list.Add(t);
-			foreach (Transform child in go.transform) Collect(child.gameObject, list);
+			foreach (Transform child in go.transform) Collect(child.gameObject, list, includeInactive);
 		}
 
 		// Active objects in the scene only; null when none has the name.
