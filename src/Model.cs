@@ -132,7 +132,7 @@ public class Model : Base, IColorable, IPositionable, IRotationable, IScalable {
 	protected Rigidbody f_rigidBody;
 	protected SphereCollider f_sphereCollider;
 	protected CapsuleCollider f_capsuleCollider;
-	protected Camera f_billBoardCamera = Camera.main;
+	protected Camera f_billBoardCamera;
 
 	//----------------------------------------------------------------------
 	// Methods for API.
@@ -154,6 +154,10 @@ public class Model : Base, IColorable, IPositionable, IRotationable, IScalable {
 		SetRenderTarget(SystemWork.RENDER_TARGET_3D);
 
 		f_rigidBody = null;
+
+		if (f_billBoardCamera == null) {
+			f_billBoardCamera = Camera.main;
+		}
 
 	}
 
@@ -201,12 +205,12 @@ public class Model : Base, IColorable, IPositionable, IRotationable, IScalable {
 
 	public virtual void SetModel( string modelName, string objectName, bool playAutomatically ) {
 
-		// Reloading destroys the previous instance and clears the part list. f_materialList is not
-		// cleared here, so entries from earlier models remain in it.
+		// Reloading destroys the previous instance and clears the part and material lists.
 		if (f_object != null) {
 			UnityEngine.Object.Destroy(f_object);
 		}
 		f_objectList.Clear();
+		f_materialList.Clear();
 
 		// When no model is found, nothing is created and f_object keeps the value left after the
 		// destroy above.
@@ -261,6 +265,7 @@ public class Model : Base, IColorable, IPositionable, IRotationable, IScalable {
 			UnityEngine.Object.Destroy(f_object);
 		}
 		f_objectList.Clear();
+		f_materialList.Clear();
 
 		// The given object is used as is, with no clone, and becomes owned by this Model. A later
 		// SetModel call destroys it.
@@ -1214,10 +1219,9 @@ public class Model : Base, IColorable, IPositionable, IRotationable, IScalable {
 			// example, 128 becomes about 0.502.
 			color.a = (float)(alpha * (1.0 / 255.0));
 
-			// The color is written through the GameObject overload with no property name. It
-			// therefore goes to each material's own colorPropertyName and to the first material
-			// only, even when propertyName named another property for the read.
-			SetPrefabColor(objectInfo.gameObject, color);
+			// The color is written through the GameObject overload with the same property name
+			// used for the read, and to the first material only.
+			SetPrefabColor(objectInfo.gameObject, color, propertyName);
 
 		}
 
@@ -1583,6 +1587,7 @@ public class Model : Base, IColorable, IPositionable, IRotationable, IScalable {
 
 			Hashtable param = new Hashtable();
 			param.Add("x", px);
+			param.Add("islocal", true);
 			param.Add("y", py);
 			param.Add("z", pz);
 			param.Add("time", sec);
@@ -1659,24 +1664,26 @@ public class Model : Base, IColorable, IPositionable, IRotationable, IScalable {
 
 	public virtual void SetPositionOffset(float x, float y, float z) {
 
+		Vector3 position = GetPosition();
+
 		f_positionOffset.x = x;
 		f_positionOffset.y = y;
 		f_positionOffset.z = z;
 
 		// Re-reading the position with the old offset and writing it back with the new one keeps
 		// the logical position and shifts the object by the change in offset.
-		SetPosition(GetPosition());
+		SetPosition(position);
 
 	}
 
 	public virtual void SetPositionOffset(Vector3 positionOffset) {
 
-		// This overload assigns the whole offset before reapplying. Because GetPosition reads the
-		// transform after the assignment, the logical position shifts by the change instead of
-		// staying fixed.
+		// This overload assigns the whole offset before reapplying. Because the position is read
+		// before the assignment, the logical position stays fixed.
+		Vector3 position = GetPosition();
 		f_positionOffset = positionOffset;
 
-		SetPosition(GetPosition());
+		SetPosition(position);
 
 	}
 
@@ -1990,21 +1997,24 @@ public class Model : Base, IColorable, IPositionable, IRotationable, IScalable {
 
 	public virtual void SetScaleOffset(float x, float y, float z) {
 
+		Vector3 scale = GetScale();
+
 		f_scaleOffset.x = x;
 		f_scaleOffset.y = y;
 		f_scaleOffset.z = z;
 
-		// GetScale still uses the new offset against the old transform scale, so the logical scale
+		// The scale is read with the old offset, so the logical scale stays and the visible scale
 		// shifts by the change.
-		SetScale(GetScale());
+		SetScale(scale);
 
 	}
 
 	public virtual void SetScaleOffset(Vector3 scaleOffset) {
 
+		Vector3 scale = GetScale();
 		f_scaleOffset = scaleOffset;
 
-		SetScale(GetScale());
+		SetScale(scale);
 
 	}
 
@@ -2123,9 +2133,8 @@ public class Model : Base, IColorable, IPositionable, IRotationable, IScalable {
 
 		if (f_object != null) {
 			foreach (ObjectInfo objectInfo in f_objectList) {
-				// Only parts whose object is this Model's own GameObject are changed. The model
-				// root and its children are never this object, so nothing is changed there.
-				if (objectInfo.gameObject == gameObject) {
+				// Every registered part of the model is changed.
+				if (objectInfo.gameObject != null) {
 					SetPrefabAlpha(objectInfo, alpha, propertyName);
 				}
 			}
@@ -2253,6 +2262,10 @@ public class Model : Base, IColorable, IPositionable, IRotationable, IScalable {
 		if (f_object != null) {
 			
 			Renderer renderer = f_object.renderer;
+
+			if (renderer == null) {
+				return null;
+			}
 
 			// This reads f_object's own renderer only, not the renderers of its children.
 			if (Utility.IsStringNullOrEmpty(materialName) && Utility.IsStringNullOrEmpty(propertyName)) {
