@@ -185,6 +185,7 @@ namespace Evlelia
 					// Any balls left from a previous open were told to exit above, before this
 					// array is replaced.
 					f_orderBalls = new OrderBall[f_size];
+					f_tempOrderIndex = 0;
 
 					for (int i = 0; i < f_size; i++)
 					{
