@@ -72,6 +72,7 @@ namespace Evlelia {
 		}
 		
 		protected void Awake() {
+			DontDestroyOnLoad( gameObject );
 		}
 		protected void Start() {
 			

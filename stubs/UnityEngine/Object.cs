@@ -31,6 +31,9 @@ namespace UnityEngine
 			if (!IsNull(obj)) Engine.destroyQueue.Add(obj);
 		}
 
+		// The stand-in has one scene and loads no other, so every object already outlives a load.
+		public static void DontDestroyOnLoad(Object target) { }
+
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
