@@ -49,10 +49,10 @@ namespace Evlelia {
 			return Resources.Load(path+name) as SsAnimation;
 		}
 		/// <summary>
-		/// This default has no trailing slash, so "x" resolves to "SpritePrefabs/animationx",
-		/// unlike the single-name overload.
+		/// This default has its trailing slash, so "x" resolves to "SpritePrefabs/animation/x",
+		/// like the single-name overload.
 		/// </summary>
-		public static SsAnimation[] LoadAnimation( string[] names, string path="SpritePrefabs/animation" ) {
+		public static SsAnimation[] LoadAnimation( string[] names, string path="SpritePrefabs/animation/" ) {
 			SsAnimation[] animations = new SsAnimation[names.Length];
 			int index = 0;
 			foreach( string name in names ) {
@@ -64,10 +64,13 @@ namespace Evlelia {
 			return Resources.Load(path+name) as TextAsset;
 		}
 		public static byte[] LoadBinary( string[] names, string path="BinaryPrefabs/" ) {
-			// Concatenating the array itself gives its type name, not any element, so the listed
-			// names are not used.
-			TextAsset binaryAssets = Resources.Load(path+names,typeof(TextAsset)) as TextAsset;
-			return binaryAssets.bytes;
+			// Each listed name is loaded in order and the bytes are joined into one array.
+			System.Collections.Generic.List<byte> bytes = new System.Collections.Generic.List<byte>();
+			foreach( string name in names ) {
+				TextAsset binaryAssets = Resources.Load(path+name,typeof(TextAsset)) as TextAsset;
+				bytes.AddRange( binaryAssets.bytes );
+			}
+			return bytes.ToArray();
 		}
 		public static PhysicMaterial LoadPhysicMaterial( string name, string path="Materials/" ) {
 			return Resources.Load(path+name) as PhysicMaterial;
