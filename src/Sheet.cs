@@ -94,15 +94,13 @@ namespace Evlelia
 				// + 2 = 107.
 				int cellAdr		= this.f_excelData.startIndexes[sheetNo] + (row - 1) * this.f_excelData.cellMaxes[sheetNo] + cell - 1;
 				
-				// cellDatas is indexed before the bounds are tested, so an address outside the
-				// array throws instead of reaching the log branches below.
-				if( this.f_excelData.cellDatas[cellAdr] != null 
-				   && cell <= f_excelData.cellMaxes[sheetNo] 
-				    && row <= f_excelData.rowMaxes[sheetNo])
+				if( cell <= f_excelData.cellMaxes[sheetNo] 
+				    && row <= f_excelData.rowMaxes[sheetNo]
+				   && this.f_excelData.cellDatas[cellAdr] != null)
 				{
 					return this.f_excelData.cellDatas[cellAdr];
 				}
-				else if(this.f_excelData.cellDatas[cellAdr] == null )
+				else if(cell <= f_excelData.cellMaxes[sheetNo] && row <= f_excelData.rowMaxes[sheetNo])
 				{
 					Debug.Log("[Sheet.cs] Error cell is missing ... CellData = null");
 				}
@@ -139,13 +137,13 @@ namespace Evlelia
 				// steps back one cell or one whole row from the sheet's start.
 				int cellAdr		= this.f_excelData.startIndexes[sheetNo] + (row - 1) * this.f_excelData.cellMaxes[sheetNo] + cell - 1;
 				
-				if( this.f_excelData.cellDatas[cellAdr] != null 
-				   && cell <= f_excelData.cellMaxes[sheetNo] 
-				    && row <= f_excelData.rowMaxes[sheetNo])
+				if( cell <= f_excelData.cellMaxes[sheetNo] 
+				    && row <= f_excelData.rowMaxes[sheetNo]
+				   && this.f_excelData.cellDatas[cellAdr] != null)
 				{
 					return this.f_excelData.cellDatas[cellAdr];
 				}
-				else if(this.f_excelData.cellDatas[cellAdr] == null )
+				else if(cell <= f_excelData.cellMaxes[sheetNo] && row <= f_excelData.rowMaxes[sheetNo])
 				{
 					Debug.Log("[Sheet.cs] Error cell is missing ... CellData = null");
 				}
