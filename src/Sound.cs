@@ -105,16 +105,30 @@ namespace Evlelia
 		
         public void Play( AudioClip audioClip, float fadeTime = 0, bool loop = true )
         {
+			float volume = this.GetVolume();
+			if( this.f_fadeMode == FadeMode.Out )
+			{
+				volume = this.f_fadeStartVolume;
+			}
+			else if( this.f_fadeMode == FadeMode.In )
+			{
+				volume = this.f_fadeEndVolume;
+			}
 	        if( fadeTime > 0.0f )
 	        {
 				this.f_fadeMode 		= FadeMode.In;
 				this.f_fadeStartVolume	= 0.0f;
-				// The fade-in target is whatever volume was set before this call, and it starts
+				// The fade-in target is the volume intended before this call, and it starts
 				// from silence.
-				this.f_fadeEndVolume	= this.GetVolume();
+				this.f_fadeEndVolume	= volume;
 				this.f_lapsedTime		= 0.0f;
 				this.f_fadeTime 		= fadeTime;
 				this.SetVolume( 0.0f );
+			}
+			else if( this.f_fadeMode != FadeMode.None )
+			{
+				this.f_fadeMode = FadeMode.None;
+				this.SetVolume( volume );
 			}
 			this.audio.clip = audioClip;
             this.audio.loop = loop;
