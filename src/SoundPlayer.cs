@@ -293,8 +293,7 @@ namespace Evlelia
             /* OneShotチャンネルは、ワンショット再生だけ */
 			Sound se = this.f_se[ (int)SeChannel.OneShot ];
             se.PlayOneShot( this.GetAudioClip( name ) );
-            // One-shot SE ignores the SE offset, unlike SetSeVolume.
-            se.SetVolume( this.f_masterVolume * this.f_seVolume );
+            se.SetVolume( this.f_masterVolume * this.f_seVolume * this.f_seVolumeOffset );
         }
 
         public SeChannel PlaySe( string name, float fadeTime = 0, bool loop = false, SeChannel channel = SeChannel.Unset )
@@ -321,9 +320,8 @@ namespace Evlelia
 			if( se != null )
 			{
 				se.Play( this.GetAudioClip( name ), fadeTime, loop );
-                // Uses only master and SE volume. The offset set by SetSeVolumeOffset is dropped
-                // until the next volume setter runs.
-                se.SetVolume( this.f_masterVolume * this.f_seVolume );
+                // Uses master volume, SE volume and the offset set by SetSeVolumeOffset.
+                se.SetVolume( this.f_masterVolume * this.f_seVolume * this.f_seVolumeOffset );
             }
 			
             return channel;
@@ -331,7 +329,10 @@ namespace Evlelia
 
         public void StopSe( SeChannel channel, float fadeTime = 0 )
         {
-            this.f_se[ (int)channel ].Stop( fadeTime );
+			if( channel != SeChannel.Unset )
+			{
+            	this.f_se[ (int)channel ].Stop( fadeTime );
+			}
         }
         
         public void StopSeAll( float fadeTime = 0 )
@@ -405,7 +406,7 @@ namespace Evlelia
             /* OneShotチャンネルは、ワンショット再生だけ */
 			Sound voice = this.f_voice[ (int)VoiceChannel.OneShot ];
             voice.PlayOneShot( this.GetAudioClip( name ) );
-            voice.SetVolume( this.f_masterVolume * this.f_voiceVolume );
+            voice.SetVolume( this.f_masterVolume * this.f_voiceVolume * this.f_voiceVolumeOffset );
         }
 
         public VoiceChannel PlayVoice( string name, float fadeTime = 0, bool loop = false, VoiceChannel channel = VoiceChannel.Unset )
@@ -430,7 +431,7 @@ namespace Evlelia
 			if( voice != null )
 			{
 				voice.Play( this.GetAudioClip( name ), fadeTime, loop );
-                voice.SetVolume( this.f_masterVolume * this.f_voiceVolume );
+                voice.SetVolume( this.f_masterVolume * this.f_voiceVolume * this.f_voiceVolumeOffset );
             }
 			
             return channel;
@@ -438,7 +439,10 @@ namespace Evlelia
 
         public void StopVoice( VoiceChannel channel, float fadeTime = 0 )
         {
-            this.f_voice[ (int)channel ].Stop( fadeTime );
+			if( channel != VoiceChannel.Unset )
+			{
+            	this.f_voice[ (int)channel ].Stop( fadeTime );
+			}
         }
         
         public void StopVoiceAll( float fadeTime = 0 )
@@ -473,7 +477,11 @@ namespace Evlelia
 
         public bool IsVoicePlaying( VoiceChannel channel )
         {
-            return this.f_voice[ (int)channel ].IsPlaying();
+			if( channel != VoiceChannel.Unset )
+			{
+            	return this.f_voice[ (int)channel ].IsPlaying();
+			}
+			return false;
         }
 
 		public void SetVoicePitch( VoiceChannel channel, float pitch )
@@ -482,7 +490,7 @@ namespace Evlelia
 		}
 		
         /// <summary>
-        /// Recomputes every channel. SE and voice omit their offsets here, while BGM keeps its
+        /// Recomputes every channel. SE and voice keep their offsets here, and BGM keeps its
         /// offset and the system mute factor.
         /// </summary>
         public void SetMasterVolume( float volume )
@@ -504,14 +512,14 @@ namespace Evlelia
             {
                 if( this.f_se[ i ] != null )
                 {
-                    this.f_se[ i ].SetVolume( this.f_seVolume * this.f_masterVolume );
+                    this.f_se[ i ].SetVolume( this.f_seVolume * this.f_seVolumeOffset * this.f_masterVolume );
                 }
             }
             for( int i = 0; i < this.f_voice.Length; ++i )
             {
                 if( this.f_voice[ i ] != null )
                 {
-                    this.f_voice[ i ].SetVolume( this.f_voiceVolume * this.f_masterVolume );
+                    this.f_voice[ i ].SetVolume( this.f_voiceVolume * this.f_voiceVolumeOffset * this.f_masterVolume );
                 }
             }
         }

@@ -30,16 +30,19 @@ public class TitleTests
 		Assert.True(oil);
 	}
 
-	// Dragging the slider to its middle (the bar spans x 120..520) sets the master volume at once;
-	// closing saves 0.5 and the title's button shows level 2.
+	// Dragging the slider to its middle (the bar spans x 120..520) sets the master volume at once,
+	// the sound effects keeping Android's offset of 0.75; closing saves 0.5 and the title's button
+	// shows level 2.
 	[Fact]
 	public void TheSoundVolumeIsSetBySliderAndSavedOnClose()
 	{
 		string save = NewSaveFolder();
-		float live = -1, saved = -1;
+		float live = -1, saved = -1, se = -1;
 		string[] s = Screens("wait 300; tap button_sound; wait 40; press 520 588; move 320 588; release; screen; tap button_back; wait 40; screen; quit", save,
-			line => { if (line == "release") { live = SystemWork.soundPlayer.GetMasterVolume(); saved = Work.systemData.soundVolume; } });
+			line => { if (line == "screen") se = ((Sound[])typeof(SoundPlayer).GetField("f_se", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(SystemWork.soundPlayer))[1].GetVolume();
+				if (line == "release") { live = SystemWork.soundPlayer.GetMasterVolume(); saved = Work.systemData.soundVolume; } });
 		Assert.Equal(0.5f, live, 3);
+		Assert.Equal(0.5f * 0.75f, se, 3);
 		Assert.Equal(1f, saved);
 		Assert.Contains("/slider_bgm/Slider/Thumb (320, 588)", s[1]);
 		Assert.Contains("/menu_title/button_sound/Button/Background (95, 78) btn_sq_sound_2", s[2]);
