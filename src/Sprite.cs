@@ -685,6 +685,7 @@ namespace Evlelia
 				ht.Add("looptype", (iTween.LoopType)loopType);
 				ht.Add("delay", d);
 				ht.Add("onstart", "OnTweenEventStart");
+				ht.Add("islocal", true);
 				ht.Add("onstartparams", MoveEventType.Rotation);
 				ht.Add("onupdate", "OnTweenEventUpdate");
 				ht.Add("onupdateparams", MoveEventType.Rotation);
@@ -957,7 +958,7 @@ namespace Evlelia
 		
 		virtual public void CancelMoveColor()
 		{
-			iTween.Stop(this.gameObject, "color");
+			iTween.Stop(this.gameObject, "value");
 			this.f_colorMoved = false;
 		}
 		
