@@ -90,7 +90,7 @@ namespace Evlelia {
 				// shows. f_fontName keeps its old value, so the next call tries again.
 				if (prefab != null) {
 					f_fontName= fontName;
-					f_text = (GameObject) Instantiate(prefab, transform.localPosition, transform.rotation);
+					f_text = (GameObject) Instantiate(prefab, transform.position, transform.rotation);
 					f_text.name = fontName;
 					f_text.transform.parent = transform;
 					// フォント情報を設定できるスクリプトを参照
