@@ -289,7 +289,7 @@ namespace Evlelia {
 			return false;
 		}
 		/// <summary>
-		/// Only three axes are tested: boxB's X axis, and boxA's X and Y axes; a separating gap
+		/// All four axes are tested: boxB's X and Y axes, and boxA's X and Y axes; a separating gap
 		/// along any of them returns false.
 		/// </summary>
 		public bool HitTest (BoundingBox boxA, BoundingBox boxB) {
@@ -304,6 +304,10 @@ namespace Evlelia {
 			}
 			// 次は boxA の Y 分離軸判定
 			if (CheckObbLine (boxA, boxB, boxA.GetVY ()) == false) {
+				return false;			// 衝突しない
+			}
+			// 最後に boxB の Y 分離軸判定
+			if (CheckObbLine (boxA, boxB, boxB.GetVY ()) == false) {
 				return false;			// 衝突しない
 			}
 			// 全て判定したので衝突判定
@@ -322,21 +326,21 @@ namespace Evlelia {
 			float angle = Mathf.Atan2 (boxB.position.x - boxA.position.x, boxB.position.y - boxA.position.y);	// この時点はラジアンで保持する
 			angle = angle * 180 / (float)Math.PI;		// ラジアンから度に変換
 			// X,Y軸の成分を求める
-			float disX = Mathf.Abs (Mathf.Sin (angle * (float)Math.PI / 180) * dis);
-			float disY = Mathf.Abs (Mathf.Cos (angle * (float)Math.PI / 180) * dis);
+			float disX = Mathf.Sin (angle * (float)Math.PI / 180) * dis;
+			float disY = Mathf.Cos (angle * (float)Math.PI / 180) * dis;
 			
 			// 求めた X軸、Y軸の座標から分離軸ベクトル vecInterval を求める。
 			Vector vecInterval = new Vector (disX, disY, 0f);
 			
 			// 分離軸ベクトル vecInterval と 分離軸ベクトルvの内積
-			float fInterInner = Vector.DotProduct (vecInterval, v);
+			float fInterInner = Mathf.Abs (Vector.DotProduct (vecInterval, v));
 			
 			// boxA の各軸の分と、boxB の各軸の分を内積し分離軸ベクトルvとの内積で衝突をチェックします
 			// いずれかの中心座標からの距離の合計が分離軸ベクトル vecInterval と分離軸ベクトルvの内積より大きければ衝突している
 			// 内積はBoundingBoxの中心座標とのベクトルの長さを求めるために行っています
 			// ここでは各BoundingBoxのXとY軸の内積結果を合計してベクトルの長さを求めます
-			float fTotalA = Vector.DotProduct (boxA.GetVX (), v) + Vector.DotProduct (boxA.GetVY (), v);
-			float fTotalB = Vector.DotProduct (boxB.GetVX (), v) + Vector.DotProduct (boxB.GetVY (), v);
+			float fTotalA = Mathf.Abs (Vector.DotProduct (boxA.GetVX (), v)) + Mathf.Abs (Vector.DotProduct (boxA.GetVY (), v));
+			float fTotalB = Mathf.Abs (Vector.DotProduct (boxB.GetVX (), v)) + Mathf.Abs (Vector.DotProduct (boxB.GetVY (), v));
 
 			//衝突をチェック
 			if (fInterInner < fTotalA + fTotalB) {
@@ -975,9 +979,9 @@ namespace Evlelia {
 			float sinY = Mathf.Sin (angle * (float)Math.PI / 180) * difX;
 			float cosY = Mathf.Cos (angle * (float)Math.PI / 180) * difX;
 			
-			// The Y half-axis is given as (sin, cos), which is not the usual (-sin, cos)
-			// perpendicular.
-			return new Vector (sinY, cosY, 0.0f);
+			// The Y half-axis is given as (-sin, cos), the local Y half-axis rotated by angle,
+			// perpendicular to the X half-axis.
+			return new Vector (-sinY, cosY, 0.0f);
 		}
 	}
 }
