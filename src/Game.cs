@@ -2298,7 +2298,7 @@ namespace Evlelia
 					// The leaderboard score for Shop is the sum of the saved best scores over all
 					// 14 guest types at this level, not this run's score.
 					int totalScore = 0;
-					for (int i = 0; i < 14; i++) {
+					for (int i = 0; i < (int)Guest.Type.Num; i++) {
 						totalScore += Work.gameData.GetStageScore((Guest.Type)i,Work.gameLevel);
 					}
 					
@@ -2372,7 +2372,7 @@ namespace Evlelia
 					int clearTotalNum = 0;
 					int rank2Num = 0;
 					int rank3Num = 0;
-					for (int i = 0; i < 14; i++) {
+					for (int i = 0; i < (int)Guest.Type.Num; i++) {
 						if (i != (int)Guest.Type.Bakabon) {
 							for (int j = 0; j < (int)ConstParams.GameLevel.Num; j++) {
 								if (Work.gameData.GetStageState((Guest.Type)i,(ConstParams.GameLevel)j) == ConstParams.StageState.Clear) {
@@ -2446,7 +2446,7 @@ namespace Evlelia
 			// The level-wide reward needs rank 2 or better on every guest except Bakabon.
 			if (Work.gameMode == ConstParams.GameMode.Shop && Work.systemData.rewardViews[(int)Work.gameLevel] == false) {
 				bool unlockAll = true;
-				for (int i = 0; i < 14; i++) {
+				for (int i = 0; i < (int)Guest.Type.Num; i++) {
 					if (i != (int)Guest.Type.Bakabon && Work.gameData.GetStageRank((Guest.Type)i,Work.gameLevel) < 2) {
 						unlockAll = false;
 					}
@@ -2621,7 +2621,7 @@ namespace Evlelia
 					int totalNum = 0;
 					int[] rank2Nums = new int[(int)ConstParams.GameLevel.Num];
 					int[] rank3Nums = new int[(int)ConstParams.GameLevel.Num];
-					for (int i = 0; i < 14; i++) {
+					for (int i = 0; i < (int)Guest.Type.Num; i++) {
 						if (i != (int)Guest.Type.Bakabon) {
 							for (int j = 0; j < (int)ConstParams.GameLevel.Num; j++) {
 								// クリア数増えてる
@@ -2678,7 +2678,7 @@ namespace Evlelia
 					Debug.Log("[ 4 ]     --  " + completeCount);
 					
 					// 客ごとの達成
-					for (int i = 0; i < 14; i++) {
+					for (int i = 0; i < (int)Guest.Type.Num; i++) {
 						if (i != (int)Guest.Type.Bakabon && Work.gameData.totalPlayGuestCounts[i] >= AchievementManager.GetTargetValue((ConstParams.Achievement.GuestCororo) + (i - 1))) {	// guest type minus 1, as reported
 							completeCount++;
 						}

@@ -138,21 +138,20 @@ namespace Evlelia
 			CreateSprite();
 
 			// ボーナス演出の数をカウントする
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)ConstParams.BonusType.Num; i++)
 			{
-				// Nine bonus slots are scanned but slots 6, 7 and 8 are never counted as effects.
-				if (Work.bonusScores[i] > 0 && i != 6 && i != 7 && i != 8) f_bonusEffectCount++;
+				// Nine bonus slots are scanned but Perfect6, Perfect24 and Finish36 are never counted
+				// as effects.
+				if (Work.bonusScores[i] > 0 && i != (int)ConstParams.BonusType.Perfect6 && i != (int)ConstParams.BonusType.Perfect24 && i != (int)ConstParams.BonusType.Finish36) f_bonusEffectCount++;
 			}
 
 			// ネクストが表示できるか
 			f_nextEnabled = (Work.gameMode == ConstParams.GameMode.Shop);
 			if (f_nextEnabled)
 			{
-				int max = 13;
-
 				// The last guest type has no following stage, and the next guest's stage must not
 				// be Disabled at the same level.
-				if (Work.guestType == (Guest.Type)max) f_nextEnabled = false;
+				if (Work.guestType == Guest.Type.Gourmet) f_nextEnabled = false;
 				else if (Work.gameData.GetStageState((Guest.Type)(Work.guestType + 1), Work.gameLevel) == ConstParams.StageState.Lock) f_nextEnabled = false;
 			}
 			if (!f_nextEnabled)
@@ -348,7 +347,7 @@ namespace Evlelia
 				pdb.UnloadMenu("dialog_star");
 				// All 14 guest result images at this level are unloaded, not only the one loaded
 				// in OnAwake, so it covers a guest type changed later.
-				for (int i = 0; i < 14; i++)
+				for (int i = 0; i < (int)Guest.Type.Num; i++)
 				{
 					pdb.UnloadImage("guest_result_" + string.Format("{0:D3}", GuestDataManager.GetID((Guest.Type)i, Work.gameLevel)));
 				}
@@ -995,7 +994,7 @@ namespace Evlelia
 						bool finishAll = true;
 						// Checks run in a fixed order and each returns after choosing a reward, so
 						// at most one reward opens per pass; _Reward chains any others.
-						for (int i = 0; i < 14; i++)
+						for (int i = 0; i < (int)Guest.Type.Num; i++)
 						{
 							if (i != (int)Guest.Type.Bakabon && Work.gameData.GetStageRank((Guest.Type)i, Work.gameLevel) < 2)
 							{

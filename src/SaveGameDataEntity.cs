@@ -12,15 +12,15 @@ namespace Evlelia
         /// <summary>
         /// One slot per guest type. A stage is selected by guest type plus difficulty.
         /// </summary>
-        public ConstParams.StageState[] easyStageStates = new ConstParams.StageState[14]; // easy ステージの状況
-        public ConstParams.StageState[] normalStageStates = new ConstParams.StageState[14]; // normal ステージの状況
-        public ConstParams.StageState[] hardStageStates = new ConstParams.StageState[14]; // hard ステージの状況
-        public int[] easyStageScores = new int[14]; // easy ステージのスコア
-        public int[] normalStageScores = new int[14]; // normal ステージのスコア
-        public int[] hardStageScores = new int[14]; // hard ステージのスコア
-        public int[] easyStageRanks = new int[14]; // easy ステージのランキング
-        public int[] normalStageRanks = new int[14]; // normal ステージのランキング
-        public int[] hardStageRanks = new int[14]; // hard ステージのランキング
+        public ConstParams.StageState[] easyStageStates = new ConstParams.StageState[(int)Guest.Type.Num]; // easy ステージの状況
+        public ConstParams.StageState[] normalStageStates = new ConstParams.StageState[(int)Guest.Type.Num]; // normal ステージの状況
+        public ConstParams.StageState[] hardStageStates = new ConstParams.StageState[(int)Guest.Type.Num]; // hard ステージの状況
+        public int[] easyStageScores = new int[(int)Guest.Type.Num]; // easy ステージのスコア
+        public int[] normalStageScores = new int[(int)Guest.Type.Num]; // normal ステージのスコア
+        public int[] hardStageScores = new int[(int)Guest.Type.Num]; // hard ステージのスコア
+        public int[] easyStageRanks = new int[(int)Guest.Type.Num]; // easy ステージのランキング
+        public int[] normalStageRanks = new int[(int)Guest.Type.Num]; // normal ステージのランキング
+        public int[] hardStageRanks = new int[(int)Guest.Type.Num]; // hard ステージのランキング
         /// <summary>
         /// Index is the rank position 0–2, matching the rank argument of SetTimeAttackScore.
         /// </summary>
@@ -28,7 +28,7 @@ namespace Evlelia
         public int[] timeAttack3HighScores = new int[3];   // 制限時間3分タイムアタックの最高スコア
         public int[] timeAttack5HighScores = new int[3];   // 制限時間5分タイムアタックの最高スコア
         public int[] timeAttackCookBallCounts = new int[3]; // タイムアタックのボール数
-        public int[] totalPlayGuestCounts = new int[14]; // ゲストごとにゲームした回数
+        public int[] totalPlayGuestCounts = new int[(int)Guest.Type.Num]; // ゲストごとにゲームした回数
         public int totalPlayGameCount;
         public int totalCookBallCount;
         public bool howtoRead;
@@ -53,7 +53,7 @@ namespace Evlelia
         {
             // Everything is locked first. The starting unlocks come after this loop, because
             // setting them earlier would be overwritten here.
-            for (int i = 0; i < 14; ++i)
+            for (int i = 0; i < (int)Guest.Type.Num; ++i)
             {
                 easyStageStates[i] = ConstParams.StageState.Lock;
                 normalStageStates[i] = ConstParams.StageState.Lock;

@@ -1423,8 +1423,7 @@ namespace Evlelia
 					if (Mathf.Abs(f_firstTouchPosition.x - touchPointer.GetTouchPosition(0).x) < f_buttonScrollSize)
 					{
 						// Only indices below 14 are accepted as guest picks.
-						var panelLength = 14;
-						if (f_touchPanelIndex < panelLength)
+						if (f_touchPanelIndex < (int)Guest.Type.Num)
 						{
 							if (f_panels[f_touchPanelIndex].locked)
 							{
@@ -1834,7 +1833,7 @@ namespace Evlelia
 
 				// There are 14 guest slots. Slot 0 is created only when bakabonAppeared is set, so
 				// f_panels index and guest type differ by one in the other case.
-				for(var i = 0; i < 14; ++i)
+				for(var i = 0; i < (int)Guest.Type.Num; ++i)
 				{
 					if (i != 0 || (i == 0 && Work.bakabonAppeared))
 					{
@@ -2017,7 +2016,7 @@ namespace Evlelia
 			{
 				// This loop always walks 14 icons, matching the 14 guest slots, whatever
 				// f_panels.Count is. When panel 0 is absent, icon 13 is hidden at creation.
-				for (var i = 0; i < 14; i++)
+				for (var i = 0; i < (int)Guest.Type.Num; i++)
 				{
 					f_menuSprites[MENU_PAGE_ICON].ChangeSprite("" + i, pageNo == i ? "stg_page_on" : "stg_page_off");
 				}

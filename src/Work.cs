@@ -65,7 +65,7 @@ public class Work
     public  static int					ballMax = 0;
     public  static int					gameTechnicleScore = 0;
     public  static int					gameBonusScore = 0;
-    public  static int[]				bonusScores = new int[9];
+    public  static int[]				bonusScores = new int[(int)ConstParams.BonusType.Num];
     public  static int[]				ballCounts = new int[4];
     public  static int                  burnBallCount = 0;
     
