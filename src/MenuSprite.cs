@@ -811,11 +811,11 @@ namespace Evlelia
 					_buttonActive = true;
 
 					//----ボタン情報の補正.
-					uiBoxCollider = child.gameObject.GetComponent<BoxCollider>() as BoxCollider;
+					uiBoxCollider = child.gameObject.GetComponent<BoxCollider>();
 
 					// A UIButtonListener is added only if the target has none, so a prefab may
 					// bring its own.
-					uiButtonListener = _buttonObject.GetComponent<UIButtonListener>() as UIButtonListener;
+					uiButtonListener = _buttonObject.GetComponent<UIButtonListener>();
 					if( uiButtonListener == null)
 					{
 						uiButtonListener = _buttonObject.AddComponent<UIButtonListener>() as UIButtonListener;
@@ -1412,12 +1412,12 @@ Debug.Log( "PauseButtonAll:" + paused);
 
 			foreach( Transform child in gameObject.transform )
             {
-				uiSlider = child.gameObject.GetComponent<UISlider>() as UISlider;
+				uiSlider = child.gameObject.GetComponent<UISlider>();
 				if( uiSlider != null)
 				{
 					_rootObject = child.gameObject;
 					
-					uiSliderListener = _rootObject.GetComponent<UISliderListener>() as UISliderListener;
+					uiSliderListener = _rootObject.GetComponent<UISliderListener>();
 					if( uiSliderListener == null)
 					{
 						uiSliderListener = _rootObject.AddComponent<UISliderListener>() as UISliderListener;
@@ -1726,8 +1726,8 @@ Debug.Log( "PauseButtonAll:" + paused);
 			scrollInfo.scrollObject = gameObject;
 			// The UIDraggablePanel must sit on the scroll_ object itself. Without it the entry is
 			// kept, but every drag call passes over it.
-			scrollInfo.uiDraggablePanel = gameObject.GetComponent<UIDraggablePanel>() as UIDraggablePanel;
-			scrollInfo.uiPanel = gameObject.GetComponent<UIPanel>() as UIPanel;
+			scrollInfo.uiDraggablePanel = gameObject.GetComponent<UIDraggablePanel>();
+			scrollInfo.uiPanel = gameObject.GetComponent<UIPanel>();
 			scrollInfo.uiScrollListenerList = new List<UIScrollListener>( gameObject.GetComponentsInChildren<UIScrollListener>( true));
 			if( scrollInfo.uiDraggablePanel != null)
 			{
