@@ -368,8 +368,7 @@ namespace Evlelia {
 		public static Camera GetCamera(string name) {
 			GameObject gameObject = GameObject.Find (name);
 			if(gameObject != null) {
-				Camera camera = gameObject.GetComponent <Camera> ();
-				return camera;
+				return gameObject.GetComponent <Camera> ();
 			}
 			return null;
 		}
