@@ -57,7 +57,7 @@ namespace Evlelia {
 		/// <summary>
 		/// True while the LoadPrefab coroutine runs; it stops Update from starting a second one.
 		/// </summary>
-		private bool f_loaded = false;
+		private bool f_loading = false;
 		
 		private PrefabDatabase() {
 		}
@@ -84,7 +84,7 @@ namespace Evlelia {
 		protected void Update() {
 			// Starts the loader only when idle, so queued items are handled by one coroutine in
 			// order.
-			if( f_loadQueue.Count > 0 && !f_loaded ) {
+			if( f_loadQueue.Count > 0 && !f_loading ) {
 				StartCoroutine("LoadPrefab");
 			}
 		}
@@ -101,7 +101,7 @@ namespace Evlelia {
 		private IEnumerator LoadPrefab() {
 			int count = 0;
 			// Set before the first yield so the next Update does not start another coroutine.
-			f_loaded = true;
+			f_loading = true;
 			while( f_loadQueue.Count > 0 ) {
 				PrefabInfo info = f_loadQueue[0];
 				// Items queued while this runs are picked up by the same loop.
@@ -140,7 +140,7 @@ namespace Evlelia {
 					yield return 0;
 				}
 			}
-			f_loaded = false;
+			f_loading = false;
 		}
 		
 		// -------------------------------------------
@@ -149,7 +149,7 @@ namespace Evlelia {
 		public bool IsLoading() {
 			// Also true for queued items not yet started, so callers can wait on this right after
 			// LoadPrefabAsync.
-			if( f_loaded == false && f_loadQueue.Count == 0 ) return false;
+			if( f_loading == false && f_loadQueue.Count == 0 ) return false;
 			return true;
 		}
 		
