@@ -331,16 +331,16 @@ namespace Evlelia
 			pdb.UnloadMenu(Result.MenuNames);
 			pdb.UnloadImage("dialog_bonus_balloon");
 			pdb.UnloadMenu("menu_dialog_02");
-			// These text loads run on destroy, so all language variants are requested whatever
-			// LoadText picked.
-			pdb.LoadText("system_text_jp", "TextPrefabs/");
-			pdb.LoadText("guest_name_jp", "TextPrefabs/");
-			pdb.LoadText("level_name_jp", "TextPrefabs/");
-			pdb.LoadText("time_jp", "TextPrefabs/");
-			pdb.LoadText("system_text_en", "TextPrefabs/");
-			pdb.LoadText("guest_name_en", "TextPrefabs/");
-			pdb.LoadText("level_name_en", "TextPrefabs/");
-			pdb.LoadText("time_en", "TextPrefabs/");
+			// Both language variants are unloaded, whichever LoadText picked; a name not loaded
+			// is passed over.
+			pdb.UnloadText("system_text_jp");
+			pdb.UnloadText("guest_name_jp");
+			pdb.UnloadText("level_name_jp");
+			pdb.UnloadText("time_jp");
+			pdb.UnloadText("system_text_en");
+			pdb.UnloadText("guest_name_en");
+			pdb.UnloadText("level_name_en");
+			pdb.UnloadText("time_en");
 			if (Work.gameMode == ConstParams.GameMode.Shop)
 			{
 				pdb.UnloadMenu("menu_result");

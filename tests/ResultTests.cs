@@ -68,13 +68,16 @@ public class ResultTests
 
 	// The best three changed: Yes posts the count and the time limit; Retry plays the round again,
 	// whose result (no change, so no question) leads by Select, after the interstitial, to the mode
-	// select screen.
+	// select screen. Each result leaves with the texts it loaded released.
 	[Fact]
 	public void AScoreAttackResultSharesTheCountAndRetries()
 	{
 		string save = NewSaveFolder();
+		bool textsKept = true;
 		string[] s = Screens(ModeTests.ScoreAttack + "wait 300; " + ModeTests.SixCooked + ModeTests.ToTray + Top(Sauce, Mayo, Bonito, Seaweed) + "; wait 30; tap button_b_finish; wait 3000; screen; "
-			+ "tap button_yes; wait 200; screen; tap button_Retry; wait 400; screen; wait 3800; screen; tap button_Select; wait 300; screen; quit", save);
+			+ "tap button_yes; wait 200; screen; tap button_Retry; wait 400; screen; wait 3800; screen; tap button_Select; wait 300; screen; quit", save,
+			line => { if (line == "quit") textsKept = new[] { "system_text_jp", "time_jp", "system_text_en", "time_en" }.Any(PrefabDatabase.GetInstance().ExistsText); });
+		Assert.False(textsKept);
 		Assert.Contains("menu_result_sa/number_00_l_red_0/0 (450, 918) number_l_red_0_6_m", s[1]);
 		Assert.Contains("text_00 (320, 628) dialog_text07", s[1]);
 		Assert.Contains($"PostMessage Twitter: text \"2分のタイムアタックでたこ焼きを6個焼いたよ！\" url  image {Application.persistentDataPath}/image.png", s[1]);
