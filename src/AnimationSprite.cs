@@ -526,6 +526,10 @@ namespace Evlelia
 			Vector3 rotation = GetGlobalRotation();
 			Vector3 scale = GetGlobalScale();
 			SsPart part = GetAnimationPart("hittest 1");
+			// Without an animation or its hit part, nothing can be hit.
+			if(part == null) {
+				return false;
+			}
 			SsPartRes res = part._res;
 			float w = (res.PicArea.Left + res.PicArea.Right) * scale.x;	// 幅
 			float h = (res.PicArea.Top + res.PicArea.Bottom) * scale.y;	// 高さ
