@@ -1457,11 +1457,12 @@ Debug.Log( "PauseButtonAll:" + paused);
 			if( thumbObject != null)
 			{
             	sliderInfo.boxColliders[1] = thumbObject.GetComponent<BoxCollider>();
-            	// A thumb collider needs a track collider, whose enabled state is copied to it.
+            	// The thumb collider takes the slider's actived state: the track collider's, or on
+            	// without one.
             	if( sliderInfo.boxColliders[1] != null)
             	{
 					// 【MEMO】初期状態を合わせる(showEvenWhenLockedでthumbがアクティブになるので.
-					sliderInfo.boxColliders[1].enabled = sliderInfo.boxColliders[0].enabled;
+					sliderInfo.boxColliders[1].enabled = sliderInfo.actived;
 				}
 			}
             // The slider is recorded first and its UISlider object is then registered as a button.
