@@ -25,7 +25,7 @@ namespace Evlelia {
 			public PrefabInfo() {
 			}
 			public PrefabDatabaseType type;
-			public GameObject prefab;
+			public Object prefab;
 			public string name = string.Empty;
 			public string path = string.Empty;
 			public string prefabName = string.Empty;
@@ -164,8 +164,9 @@ namespace Evlelia {
 			if( ExistsPrefab( prefabName, prefabType) == false ) {
 				PrefabInfo prefabInfo = new PrefabInfo();
 				prefabInfo.type = prefabType;
-				// Path and name are joined directly, so path must end in '/'.
-				prefabInfo.prefab = Resources.Load(path+prefabName) as GameObject;
+				// Path and name are joined directly, so path must end in '/'. A texture is loaded as
+				// the Texture2D itself, anything else as a prefab.
+				prefabInfo.prefab = Resources.Load(path+prefabName, prefabType == PrefabDatabaseType.Texture ? typeof(Texture2D) : typeof(GameObject));
 				prefabInfo.name = name;
 				prefabInfo.prefabName = prefabName;
 				prefabInfo.count = 1;
@@ -804,7 +805,6 @@ namespace Evlelia {
 		// Textureプレハブの取得
 		// -------------------------------------------
 		public Texture2D GetTexture( string textureName ) {
-			// Entries hold prefabs loaded as GameObject, so this cast yields null.
 			return GetPrefab( textureName, PrefabDatabaseType.Texture ) as Texture2D;
 		}
 		
