@@ -1385,7 +1385,10 @@ public class Model : Base, IColorable, IPositionable, IRotationable, IScalable {
 				propertyName = materialInfo.intensityPropertyName;
 			}
 			
-			materialInfo.material.SetFloat(propertyName, materialInfo.defaultIntensity);
+			// A material without the intensity property has no name to set.
+			if (!Utility.IsStringNullOrEmpty(propertyName)) {
+				materialInfo.material.SetFloat(propertyName, materialInfo.defaultIntensity);
+			}
 
 		}
 
@@ -1399,7 +1402,9 @@ public class Model : Base, IColorable, IPositionable, IRotationable, IScalable {
 				propertyName = materialInfo.intensityPropertyName;
 			}
 			
-			materialInfo.material.SetFloat(propertyName, inetnsity);
+			if (!Utility.IsStringNullOrEmpty(propertyName)) {
+				materialInfo.material.SetFloat(propertyName, inetnsity);
+			}
 
 		}
 
